@@ -678,7 +678,7 @@ namespace RENRELOR
 		private void LoadUnits()
 		{
 			// If units loaded
-			if ( units != null && units.Length > 0 )
+			if ( this.units != null && this.units.Length > 0 )
 			{
 				// Return
 				return;

@@ -54,8 +54,9 @@ namespace RENRELOR {
 		}
 
 		IEnumerator Fade(float time, bool play, AudioSource source) {
-			// Fade-in always starts from silence; fade-out starts from the current volume.
-			source.volume = Mathf.Clamp01(!play ? source.volume : 0f);
+			// Fade-in counts its whole time, its first step setting the volume near silence;
+			// fade-out starts from the current volume.
+			source.volume = Mathf.Clamp01(!play ? source.volume : 1f);
 			float startTime = time * source.volume;
 
 			while (time > 0f) {

@@ -1,0 +1,10 @@
+namespace RENRELOR
+{
+	/// <summary>
+	/// How an indicator is drawn on the battle map.
+	/// </summary>
+	public enum TypeMapIndicator
+	{
+		Common
+	}
+}

@@ -1,0 +1,4 @@
+// Stand-in for DOTween (DG.Tweening): only the namespace, which src names in a using directive.
+namespace DG.Tweening
+{
+}

@@ -1,0 +1,121 @@
+// Stand-in for Unity's UI (UnityEngine.UI): Graphic, Image, Text with a plain fixed-width layout, LayoutElement, ScrollRect.
+using System;
+using System.Linq;
+
+namespace UnityEngine.UI
+{
+	public abstract class Graphic : MonoBehaviour
+	{
+		[SerializeField]
+		private Color m_Color = Color.white;
+
+		public Color color
+		{
+			get { return m_Color; }
+			set { m_Color = value; }
+		}
+
+		public RectTransform rectTransform => (RectTransform)transform;
+	}
+
+	public class Image : Graphic
+	{
+		public Sprite sprite;
+	}
+
+	public class LayoutElement : MonoBehaviour
+	{
+		public float minWidth = -1f;
+		public float preferredWidth = -1f;
+	}
+
+	public class ScrollRect : MonoBehaviour
+	{
+		public RectTransform content;
+	}
+
+	/// <summary>
+	/// Each character is 10 wide and each line 20 high. A Text whose rect is zero-sized when it first lays
+	/// out sizes itself to its string (one line, or wrapped at its LayoutElement's preferredWidth); a
+	/// sized Text keeps its rect and reports how many characters fit in it. Layout runs when text is set
+	/// and on Canvas.ForceUpdateCanvases.
+	/// </summary>
+	public class Text : Graphic
+	{
+		public const float CharWidth = 10f, LineHeight = 20f;
+
+		[SerializeField]
+		private string m_Text = "";
+		private bool laidOut, fitsContent;
+		private readonly TextGenerator generator = new TextGenerator();
+
+		public string text
+		{
+			get { return m_Text; }
+			set
+			{
+				m_Text = value ?? "";
+				Layout();
+			}
+		}
+
+		public TextGenerator cachedTextGenerator => generator;
+
+		public float preferredWidth => m_Text.Split('\n').Max(line => line.Length) * CharWidth;
+
+		private void OnEnable() => Layout();
+
+		internal void Layout()
+		{
+			var rect = (RectTransform)transform;
+			if (!laidOut)
+			{
+				laidOut = true;
+				fitsContent = rect.sizeDelta == Vector2.zero;
+			}
+			if (fitsContent)
+			{
+				var element = GetComponent<LayoutElement>();
+				float wrap = element != null && element.preferredWidth > 0 ? element.preferredWidth : 0f;
+				float width = wrap > 0 ? wrap : preferredWidth;
+				if (element != null)
+					width = Math.Max(width, element.minWidth);
+				int perLine = wrap > 0 ? Math.Max(1, (int)(wrap / CharWidth)) : int.MaxValue;
+				rect.sizeDelta = new Vector2(width, Count(perLine, int.MaxValue, out _) * LineHeight);
+				generator.characterCountVisible = m_Text.Length;
+			}
+			else
+			{
+				int perLine = (int)(rect.sizeDelta.x / CharWidth), lines = (int)(rect.sizeDelta.y / LineHeight);
+				Count(perLine, lines, out int visible);
+				generator.characterCountVisible = visible;
+			}
+		}
+
+		private int Count(int perLine, int maxLines, out int visible)
+		{
+			visible = 0;
+			if (perLine <= 0 || maxLines <= 0)
+				return 0;
+			int line = 1, column = 0;
+			foreach (char c in m_Text)
+			{
+				if (c == '\n' || column == perLine)
+				{
+					if (line == maxLines)
+						break;
+					line++;
+					column = 0;
+					if (c == '\n')
+					{
+						visible++;
+						continue;
+					}
+				}
+				column++;
+				visible++;
+			}
+			return line;
+		}
+	}
+}
