@@ -55,10 +55,11 @@ public class CombatTests
 	}
 
 	[Fact]
-	public void HitPoints_ALossSendsHPChangedWithTheAttacker_DeathSendsTheAttacker()
+	public void HitPoints_FromTheContainerOnItsObject_ALossSendsHPChangedWithTheAttacker_DeathSendsTheAttacker()
 	{
-		HitPointsSystem hp = new GameObject("Tank").AddComponent<HitPointsSystem>();
-		hp.Settings.Add(Setting.HP, new Clamper(0f, 100f, 100f));
+		GameObject tank = new GameObject("Tank");
+		tank.AddComponent<SettingsContainer>().Settings.Add(Setting.HP, new Clamper(0f, 100f, 100f));
+		HitPointsSystem hp = tank.AddComponent<HitPointsSystem>();
 		Recorder recorder = new Recorder();
 		hp.AddSubscriber(recorder);
 
@@ -73,10 +74,11 @@ public class CombatTests
 	}
 
 	[Fact]
-	public void HitPoints_ClampAt0AndMax_AHitSendsOnlyTheRealLoss_HealingSendsNothing()
+	public void HitPoints_ContainerAddedWhenMissing_ClampAt0AndMax_AHitSendsOnlyTheRealLoss_HealingSendsNothing()
 	{
 		HitPointsSystem hp = new GameObject("Tank").AddComponent<HitPointsSystem>();
 		hp.Settings.Add(Setting.HP, new Clamper(0f, 20f, 100f));
+		Assert.Same(hp.Settings, hp.GetComponent<SettingsContainer>().Settings);
 		Recorder recorder = new Recorder();
 		hp.AddSubscriber(recorder);
 

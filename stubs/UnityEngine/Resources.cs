@@ -199,7 +199,7 @@ namespace UnityEngine
 
 		/// <summary>
 		/// What a blank prefab gives serialized fields still null: "", empty arrays and lists, new serializable
-		/// objects, and for a component's component fields a blank child (named after the field) with that component.
+		/// objects, and for a component's engine component fields a blank child (named after the field) with that component.
 		/// </summary>
 		public static void FillBlanks(Object target)
 		{
@@ -216,7 +216,7 @@ namespace UnityEngine
 					value = Array.CreateInstance(ft.GetElementType(), 0);
 				else if (!typeof(Object).IsAssignableFrom(ft) && !ft.IsAbstract)
 					value = New(ft);
-				else if (target is Component c && typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !filling.Contains(ft))
+				else if (target is Component c && typeof(Component).IsAssignableFrom(ft) && ft.Namespace.StartsWith("UnityEngine") && !ft.IsAbstract && !filling.Contains(ft))
 				{
 					var child = new GameObject(f.Name, c.gameObject.inScene);
 					child.transform.SetParent(c.transform, false);

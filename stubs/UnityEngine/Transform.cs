@@ -15,7 +15,11 @@ namespace UnityEngine
 
 		public Vector3 localScale { get; set; } = Vector3.one;
 
-		public Vector3 localEulerAngles => localRotation.eulerAngles;
+		public Vector3 localEulerAngles
+		{
+			get { return localRotation.eulerAngles; }
+			set { localRotation = Quaternion.Euler(value); }
+		}
 
 		public Vector3 position
 		{
@@ -40,7 +44,11 @@ namespace UnityEngine
 
 		public Vector3 lossyScale => parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale);
 
-		public Vector3 eulerAngles => rotation.eulerAngles;
+		public Vector3 eulerAngles
+		{
+			get { return rotation.eulerAngles; }
+			set { rotation = Quaternion.Euler(value); }
+		}
 
 		public Vector3 forward => rotation * Vector3.forward;
 

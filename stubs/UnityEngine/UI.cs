@@ -63,8 +63,6 @@ namespace UnityEngine.UI
 
 		public float preferredWidth => m_Text.Split('\n').Max(line => line.Length) * CharWidth;
 
-		private void OnEnable() => Layout();
-
 		internal void Layout()
 		{
 			var rect = (RectTransform)transform;
