@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace RENRELOR
@@ -7,18 +6,9 @@ namespace RENRELOR
 	/// The start of the game: creates the services that the game looks up, then enters the hangar as
 	/// the garage scene does.
 	/// </summary>
-	public class GameManager : MonoBehaviour, IStatic, ISender
+	public class GameManager : SenderService
 	{
-		#region IStatic Methods
-		public bool IsEmpty
-		{
-			get
-			{
-				return false;
-			}
-		}
-
-		public StaticType StaticType
+		public override StaticType StaticType
 		{
 			get
 			{
@@ -26,75 +16,12 @@ namespace RENRELOR
 			}
 		}
 
-		public void SaveInstance()
-		{
-			StaticContainer.Set(StaticType, this);
-		}
-
-		public void DeleteInstance()
-		{
-			StaticContainer.Set(StaticType, null);
-		}
-		#endregion
-
-		#region ISender implementation
-		private List<ISubscriber> subscribers;
-
-		public string Description
-		{
-			get
-			{
-				return "[GameManager] " + this.name;
-			}
-			set
-			{
-				this.name = value;
-			}
-		}
-
-		public List<ISubscriber> Subscribers
-		{
-			get
-			{
-				if (subscribers == null)
-				{
-					subscribers = new List<ISubscriber>();
-				}
-
-				return subscribers;
-			}
-		}
-
-		public void AddSubscriber(ISubscriber subscriber)
-		{
-			if (Subscribers.Contains(subscriber))
-			{
-				return;
-			}
-
-			Subscribers.Add(subscriber);
-		}
-
-		public void RemoveSubscriber(ISubscriber subscriber)
-		{
-			Subscribers.Remove(subscriber);
-		}
-
-		public void Event(Message message, params object[] _parameters)
-		{
-			for (int i = 0; i < Subscribers.Count; i++)
-			{
-				Subscribers[i].Reaction(message, _parameters);
-			}
-		}
-		#endregion
-
 		#region MonoBehaviour Methods
-		void Awake()
+		protected override void Awake()
 		{
-			DontDestroyOnLoad(this);
+			base.Awake();
 
-			SaveInstance();
+			DontDestroyOnLoad(this);
 
 			Create<UIManager>();
 			Create<DataHandler>();
@@ -120,11 +47,6 @@ namespace RENRELOR
 		void Start()
 		{
 			StaticContainer.Get<MainData>(StaticType.MainData).BeforeHangarEnter();
-		}
-
-		void OnDestroy()
-		{
-			DeleteInstance();
 		}
 		#endregion
 

@@ -5,7 +5,7 @@ using UnityEngine;
 namespace RENRELOR
 {
 	/// <summary> The AppsFlyer service (StaticType.AppsFlyerImpl). </summary>
-	public class AppsFlyerImpl : MonoBehaviour, IStatic, IAppsFlyerImpl
+	public class AppsFlyerImpl : StaticService, IAppsFlyerImpl
 	{
 		/// <summary> Each tracked event: its name and values. </summary>
 		public readonly List<KeyValuePair<string, Dictionary<string, string>>> Tracked = new List<KeyValuePair<string, Dictionary<string, string>>>();
@@ -15,40 +15,12 @@ namespace RENRELOR
 			Tracked.Add(new KeyValuePair<string, Dictionary<string, string>>(eventName, eventValues));
 		}
 
-		public bool IsEmpty
-		{
-			get
-			{
-				return false;
-			}
-		}
-
-		public StaticType StaticType
+		public override StaticType StaticType
 		{
 			get
 			{
 				return StaticType.AppsFlyerImpl;
 			}
-		}
-
-		public void SaveInstance()
-		{
-			StaticContainer.Set(StaticType, this);
-		}
-
-		public void DeleteInstance()
-		{
-			StaticContainer.Set(StaticType, null);
-		}
-
-		void Awake()
-		{
-			SaveInstance();
-		}
-
-		void OnDestroy()
-		{
-			DeleteInstance();
 		}
 	}
 }

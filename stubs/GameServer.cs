@@ -7,12 +7,11 @@ using UnityEngine;
 
 namespace RENRELOR
 {
-	public class DataHandler : MonoBehaviour, IStatic, ISender, ISubscriber
+	public class DataHandler : SenderService, ISubscriber
 	{
 		/// <summary> The parameters of each DataRequest(Server, ...) received, in order. </summary>
 		public readonly List<object[]> Requests = new List<object[]>();
 
-		List<ISubscriber> subscribers;
 		bool delivered;
 
 		/// <summary> Answers as the server would: DataResponse with these parameters. </summary>
@@ -108,16 +107,7 @@ namespace RENRELOR
 			}
 		}
 
-		#region IStatic
-		public bool IsEmpty
-		{
-			get
-			{
-				return false;
-			}
-		}
-
-		public StaticType StaticType
+		public override StaticType StaticType
 		{
 			get
 			{
@@ -125,71 +115,7 @@ namespace RENRELOR
 			}
 		}
 
-		public void SaveInstance()
-		{
-			StaticContainer.Set(StaticType, this);
-		}
-
-		public void DeleteInstance()
-		{
-			StaticContainer.Set(StaticType, null);
-		}
-		#endregion
-
-		#region ISender
-		public string Description
-		{
-			get
-			{
-				return "[DataHandler] " + name;
-			}
-			set
-			{
-				name = value;
-			}
-		}
-
-		public List<ISubscriber> Subscribers
-		{
-			get
-			{
-				if (subscribers == null)
-				{
-					subscribers = new List<ISubscriber>();
-				}
-
-				return subscribers;
-			}
-		}
-
-		public void AddSubscriber(ISubscriber subscriber)
-		{
-			if (!Subscribers.Contains(subscriber))
-			{
-				Subscribers.Add(subscriber);
-			}
-		}
-
-		public void RemoveSubscriber(ISubscriber subscriber)
-		{
-			Subscribers.Remove(subscriber);
-		}
-
-		public void Event(Message message, params object[] parameters)
-		{
-			for (int i = 0; i < Subscribers.Count; i++)
-			{
-				Subscribers[i].Reaction(message, parameters);
-			}
-		}
-		#endregion
-
 		#region MonoBehaviour
-		void Awake()
-		{
-			SaveInstance();
-		}
-
 		void Update()
 		{
 			if (!delivered)
@@ -197,11 +123,6 @@ namespace RENRELOR
 				delivered = true;
 				Deliver();
 			}
-		}
-
-		void OnDestroy()
-		{
-			DeleteInstance();
 		}
 		#endregion
 	}

@@ -5,37 +5,15 @@ namespace RENRELOR
 	/// <summary>
 	/// Keeps which unit the hangar shows: the one last selected in the UI, else the first owned one.
 	/// </summary>
-	public class ModelsDispatcher : MonoBehaviour, IModelsDispatcher, IStatic, ISubscriber
+	public class ModelsDispatcher : StaticService, IModelsDispatcher, ISubscriber
 	{
-		#region IStatic
-
-		public bool IsEmpty
-		{
-			get
-			{
-				return false;
-			}
-		}
-
-		public StaticType StaticType
+		public override StaticType StaticType
 		{
 			get
 			{
 				return StaticType.ModelsDispatcher;
 			}
 		}
-
-		public void SaveInstance()
-		{
-			StaticContainer.Set(StaticType, this);
-		}
-
-		public void DeleteInstance()
-		{
-			StaticContainer.Set(StaticType, null);
-		}
-
-		#endregion
 
 		private int selectedUnit = -1;
 
@@ -72,19 +50,14 @@ namespace RENRELOR
 
 		#region MonoBehaviour Methods
 
-		void Awake()
-		{
-			SaveInstance();
-		}
-
 		void Start()
 		{
 			StaticType.UI.AddSubscriber(this);
 		}
 
-		void OnDestroy()
+		protected override void OnDestroy()
 		{
-			DeleteInstance();
+			base.OnDestroy();
 			StaticType.UI.RemoveSubscriber(this);
 		}
 

@@ -49,12 +49,12 @@ namespace RENRELOR
 	/*=================================
 	 * Games container (StaticType.GamesContainer): the games of Resources/UI/OurGames in their order
 	 *================================*/
-	public class GamesContainer : MonoBehaviour, IStatic, IGamesContainer
+	public class GamesContainer : StaticService, IGamesContainer
 	{
 		public IUIOurGame[] Games { get; private set; }
 
 		#region IStatic implementation
-		public bool IsEmpty
+		public override bool IsEmpty
 		{
 			get
 			{
@@ -62,35 +62,20 @@ namespace RENRELOR
 			}
 		}
 
-		public StaticType StaticType
+		public override StaticType StaticType
 		{
 			get
 			{
 				return StaticType.GamesContainer;
 			}
 		}
-
-		public void SaveInstance()
-		{
-			StaticContainer.Set(StaticType, this);
-		}
-
-		public void DeleteInstance()
-		{
-			StaticContainer.Set(StaticType, null);
-		}
 		#endregion
 
 		#region MonoBehaviour
-		void Awake()
+		protected override void Awake()
 		{
 			Games = Resources.LoadAll<OurGame>("UI/OurGames").OrderBy(game => game.order).ToArray<IUIOurGame>();
-			SaveInstance();
-		}
-
-		void OnDestroy()
-		{
-			DeleteInstance();
+			base.Awake();
 		}
 		#endregion
 	}

@@ -6,91 +6,21 @@ namespace RENRELOR
 	/*=================================
 	 * UI manager (StaticType.UI): between the windows and the game
 	 *================================*/
-	public class UIManager : MonoBehaviour, IStatic, ISender, ISubscriber
+	public class UIManager : SenderService, ISubscriber
 	{
-		List<ISubscriber> subscribers;
-
 		/// <summary> The open windows; they are this object's children. </summary>
 		internal readonly Dictionary<PSYWindow, PSYController> Windows = new Dictionary<PSYWindow, PSYController>();
 
 		/// <summary> While locked, the windows take no pointer. </summary>
 		public bool Locked { get; private set; }
 
-		#region IStatic implementation
-		public bool IsEmpty
-		{
-			get
-			{
-				return false;
-			}
-		}
-
-		public StaticType StaticType
+		public override StaticType StaticType
 		{
 			get
 			{
 				return StaticType.UI;
 			}
 		}
-
-		public void SaveInstance()
-		{
-			StaticContainer.Set(StaticType, this);
-		}
-
-		public void DeleteInstance()
-		{
-			StaticContainer.Set(StaticType, null);
-		}
-		#endregion
-
-		#region ISender implementation
-		public string Description
-		{
-			get
-			{
-				return "[UIManager] " + name;
-			}
-			set
-			{
-				name = value;
-			}
-		}
-
-		public List<ISubscriber> Subscribers
-		{
-			get
-			{
-				if (subscribers == null)
-				{
-					subscribers = new List<ISubscriber>();
-				}
-
-				return subscribers;
-			}
-		}
-
-		public void AddSubscriber(ISubscriber subscriber)
-		{
-			if (subscriber != null && !Subscribers.Contains(subscriber))
-			{
-				Subscribers.Add(subscriber);
-			}
-		}
-
-		public void RemoveSubscriber(ISubscriber subscriber)
-		{
-			Subscribers.Remove(subscriber);
-		}
-
-		public void Event(Message message, params object[] parameters)
-		{
-			for (int i = 0; i < Subscribers.Count; i++)
-			{
-				Subscribers[i].Reaction(message, parameters);
-			}
-		}
-		#endregion
 
 		#region ISubscriber implementation
 		/// <summary> The game asks for a page (LayoutRequest) or locks and unlocks the UI (LockUI). </summary>
@@ -126,15 +56,10 @@ namespace RENRELOR
 		}
 
 		#region MonoBehaviour
-		void Awake()
+		protected override void Awake()
 		{
+			base.Awake();
 			DontDestroyOnLoad(this);
-			SaveInstance();
-		}
-
-		void OnDestroy()
-		{
-			DeleteInstance();
 		}
 		#endregion
 	}

@@ -14,7 +14,7 @@ namespace RENRELOR
 	/// <summary>
 	/// Puts buffs on vehicles and takes them off; a Timer buff is taken off after its Duration.
 	/// </summary>
-	public class BuffDispatcher : SceneService, IBuffDispatcher
+	public class BuffDispatcher : StaticService, IBuffDispatcher
 	{
 		public override StaticType StaticType
 		{

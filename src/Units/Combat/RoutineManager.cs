@@ -7,7 +7,7 @@ namespace RENRELOR
 	/// Runs routines that belong to a unit on this lasting object, so they go on when the unit
 	/// itself is disabled.
 	/// </summary>
-	public class RoutineManager : SceneService, IRoutineManager
+	public class RoutineManager : StaticService, IRoutineManager
 	{
 		public override StaticType StaticType
 		{

@@ -5,7 +5,7 @@ namespace RENRELOR
 	/// <summary>
 	/// The battle tutorial service: keeps the targets that register with it, hidden ones too.
 	/// </summary>
-	public class BattleTutorial : SceneService, IBattleTutorial
+	public class BattleTutorial : StaticService, IBattleTutorial
 	{
 		private readonly List<ITutorialTarget> targets = new List<ITutorialTarget>();
 

@@ -5,7 +5,7 @@ namespace RENRELOR
 	/// <summary>
 	/// The scene's camera service: holds the Camera and keeps it on the unit it follows.
 	/// </summary>
-	public class MainCamera : SceneService, IMainCamera
+	public class MainCamera : StaticService, IMainCamera
 	{
 		#region Fields
 

@@ -5,7 +5,7 @@ namespace RENRELOR
 	/// <summary>
 	/// The sound service: plays a clip by its id (Resources "Sounds/&lt;id&gt;") at a position.
 	/// </summary>
-	public class Sounds : SceneService, ISounds
+	public class Sounds : StaticService, ISounds
 	{
 		public override StaticType StaticType
 		{
