@@ -31,13 +31,11 @@ namespace RENRELOR
 	}
 
 	/// <summary>
-	/// An offer of more content for a product (GameData.bankOffersList).
+	/// A full-screen sale: what the sale screen shows of an offer.
 	/// </summary>
-	public class BankOffers : IUIFullScreenSale
+	public abstract class FullScreenSale : IUIFullScreenSale
 	{
 		public string stringID;
-		/// <summary> What the offer gives. </summary>
-		public CurrencyValue price = new CurrencyValue();
 		public int endTime;
 		public bool fullScreen;
 
@@ -96,69 +94,22 @@ namespace RENRELOR
 	}
 
 	/// <summary>
+	/// An offer of more content for a product (GameData.bankOffersList).
+	/// </summary>
+	public class BankOffers : FullScreenSale
+	{
+		/// <summary> What the offer gives. </summary>
+		public CurrencyValue price = new CurrencyValue();
+	}
+
+	/// <summary>
 	/// A discount on a hangar unit (GameData.vehicleOffersList).
 	/// </summary>
-	public class TankOffer : IUIFullScreenSale
+	public class TankOffer : FullScreenSale
 	{
-		public string stringID;
-		public int endTime;
-		public bool fullScreen;
-
-		CurrencyValue priceReal = new CurrencyValue();
-		CurrencyValue oldPrice;
-
 		/// <summary> The unit's id. </summary>
 		public int ID { get; set; }
 
 		public int Discount { get; set; }
-
-		#region IUIFullScreenSale
-		public string StringID
-		{
-			get
-			{
-				return stringID;
-			}
-		}
-
-		public string Description { get; private set; }
-
-		public CurrencyValue Price
-		{
-			get
-			{
-				return priceReal;
-			}
-		}
-
-		public CurrencyValue OldPrice
-		{
-			get
-			{
-				return oldPrice;
-			}
-		}
-
-		public void SetDescription(string description)
-		{
-			Description = description;
-		}
-
-		public void SetPrice(CurrencyValue price)
-		{
-			priceReal = price.Clone();
-		}
-
-		public void SetOldPrice(CurrencyValue price)
-		{
-			oldPrice = price.Clone();
-		}
-
-		public void SetPriceValueString(string type, float amount)
-		{
-			priceReal.StringCurrency = type;
-			priceReal.Amount = amount;
-		}
-		#endregion
 	}
 }
