@@ -1079,7 +1079,7 @@ namespace RENRELOR
 						}
 						else
 						{
-							this.uiFullScreenSaleBankOffers[i].SetDescription(item.VipSeconds + " " + "UI_Day_3".Translate());
+							this.uiFullScreenSaleBankOffers[i].SetDescription(item.VipSeconds / 86400 + " " + "UI_Day_3".Translate());
 						}
 						break;
 					}

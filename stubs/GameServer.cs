@@ -1,7 +1,8 @@
-// Stands in for the game server connection (the DataHandler service): on its first frame it delivers the server's data from GameServer.json, then keeps each server request it gets and answers only when a test or the host calls Respond.
+// Stands in for the game server connection (the DataHandler service): on its first frame it delivers the server's data from GameServer.json, then keeps each server request it gets; it answers a BuyVip on its next frame from its own catalog and the profile's balance, and any other request only when a test or the host calls Respond.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.Json;
 using UnityEngine;
 
@@ -11,6 +12,9 @@ namespace RENRELOR
 	{
 		/// <summary> The parameters of each DataRequest(Server, ...) received, in order. </summary>
 		public readonly List<object[]> Requests = new List<object[]>();
+
+		/// <summary> The product codes of the BuyVip requests not yet answered. </summary>
+		readonly Queue<string> vips = new Queue<string>();
 
 		bool delivered;
 
@@ -25,7 +29,33 @@ namespace RENRELOR
 			if (message == Message.DataRequest && parameters.Get<DataType>(0) == DataType.Server)
 			{
 				Requests.Add(parameters);
+
+				if (parameters.Get<DataKey>(0) == DataKey.BuyVip)
+				{
+					vips.Enqueue(parameters.Get<string>(1));
+				}
 			}
+		}
+
+		/// <summary>
+		/// A VIP bought with game currency: a game-currency product of the catalog whose price the
+		/// balance covers is paid from the balance and granted; anything else is refused.
+		/// </summary>
+		void BuyVip(string id)
+		{
+			Dictionary<string, object> product = GameData.products.Cast<Dictionary<string, object>>().FirstOrDefault(p => p.ExtractOrDefault("id", "") == id && !p.ExtractOrDefault("forCash", true));
+			Dictionary<string, object> price = product.ExtractOrDefault<Dictionary<string, object>>("price", null);
+			CurrencyValue balance = price == null ? null : StaticContainer.Profile.Balance[(CurrencyType) Enum.Parse(typeof(CurrencyType), price.ExtractOrDefault("currency", ""), true)];
+			float amount = price.ExtractOrDefault("value", 0f);
+
+			if (balance == null || balance.Amount < amount)
+			{
+				Respond(DataType.Server, DataKey.BuyVip, false);
+				return;
+			}
+
+			balance.Amount -= amount;
+			Respond(DataType.Server, DataKey.BuyVip, true, new Dictionary<string, string> { { "productCode", id } });
 		}
 
 		/// <summary> The server's data at start: the catalog, the balance, the hangar slots. </summary>
@@ -122,6 +152,11 @@ namespace RENRELOR
 			{
 				delivered = true;
 				Deliver();
+			}
+
+			while (vips.Count > 0)
+			{
+				BuyVip(vips.Dequeue());
 			}
 		}
 		#endregion

@@ -32,6 +32,17 @@ public class BankTests
 		}
 	}
 
+	class OfferWithoutId : ISubscriber
+	{
+		public void Reaction(Message message, params object[] parameters)
+		{
+			if (message == Message.ServerDataReceived)
+			{
+				GameData.bankOffersList.Insert(0, new Dictionary<string, object> { { "fullScreen", true } });
+			}
+		}
+	}
+
 	IBank bank;
 	DataHandler server;
 	Probe probe;
@@ -41,9 +52,9 @@ public class BankTests
 		Begin();
 	}
 
-	void Begin()
+	void Begin(ISubscriber listener = null)
 	{
-		TestGame.Start();
+		TestGame.Start(listener);
 		bank = StaticContainer.Get<IBank>(StaticType.Bank);
 		server = StaticType.DataHandler.Instance<DataHandler>();
 		probe = new Probe();
@@ -82,6 +93,17 @@ public class BankTests
 	}
 
 	[Fact]
+	public void BankOfferWithoutId_LeavesTheOtherItems_AndTheBankOpens()
+	{
+		Begin(new OfferWithoutId());
+
+		Assert.True(bank.IsInitialized);
+		Assert.Equal(8, bank.Items.Length);
+		ARGUETools.DataRequest(DataType.UI, DataKey.GetBankItems);
+		Assert.Equal(ARPage.Donation, ARGUEManager.Page);
+	}
+
+	[Fact]
 	public void ShortBalance_OpensNotEnoughMoneyWithTheMissingPart()
 	{
 		Buy("vip_1");
@@ -117,6 +139,26 @@ public class BankTests
 		server.Respond(DataType.Server, DataKey.BuyVip, true, new Dictionary<string, string> { { "productCode", "vip_3" } });
 		Assert.Contains("af_purchase_vip", Tracked());
 		Assert.Equal(Loading.SceneName, SceneManager.GetActiveScene().name);
+	}
+
+	[Fact]
+	public void BuyingVip_TheServerStandIn_ChargesAndGrants_OrRefusesWhatItDoesNotSell()
+	{
+		SceneManager.LoadScene("Garage");
+		Buy("vip_3");
+		TestGame.Frames(1);
+
+		Assert.Equal(new[] { true, false }, probe.Locks);
+		Assert.Contains("af_purchase_vip", Tracked());
+		Assert.Equal(300f, StaticContainer.Profile.Balance[CurrencyType.Gold].Amount);
+		Assert.Equal(Loading.SceneName, SceneManager.GetActiveScene().name);
+
+		SceneManager.LoadScene("Garage");
+		((BankController) bank).BuyVip("vip_30");
+		TestGame.Frames(1);
+
+		Assert.Equal(new[] { true, false, false }, probe.Locks);
+		Assert.Equal("Garage", SceneManager.GetActiveScene().name);
 	}
 
 	[Fact]
@@ -190,6 +232,7 @@ public class BankTests
 		List<IUIFullScreenSale> offers = probe.Last(Message.FullScreenSale).Get<PSYParams>(0).Get<List<IUIFullScreenSale>>();
 		Assert.Equal(new[] { "silver_1000", "vip_3", "3" }, offers.Select(o => o.StringID));
 		VipOffer vip = (VipOffer) offers[1];
+		Assert.Equal(new[] { "3 days" }, vip.Description);
 		Assert.InRange(vip.Time, vip.endTime - DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 1, vip.endTime - DateTimeOffset.UtcNow.ToUnixTimeSeconds());
 	}
 

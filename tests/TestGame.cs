@@ -8,13 +8,15 @@ using UnityEngine;
 /// </summary>
 public static class TestGame
 {
-	public static GameManager Start()
+	/// <param name="server"> Hears the game server stand-in from its first message on. </param>
+	public static GameManager Start(ISubscriber server = null)
 	{
 		PlayerLoop.Reset();
 		StaticContainer.Clear();
 		GameData.ServerDataReceived = false;
 
 		GameManager game = new GameObject("GameManager").AddComponent<GameManager>();
+		StaticType.DataHandler.AddSubscriber(server);
 
 		for (int i = 0; i < 100 && !(GameData.ServerDataReceived && StaticContainer.Profile.Inited); i++)
 		{

@@ -14,7 +14,7 @@ namespace RENRELOR
 	/// </summary>
 	public class ProductDonateCatalog
 	{
-		public string stringID;
+		public string stringID = string.Empty;
 		public bool forCash;
 		public DonationType donationType;
 		public string image;
@@ -35,7 +35,7 @@ namespace RENRELOR
 	/// </summary>
 	public abstract class FullScreenSale : IUIFullScreenSale
 	{
-		public string stringID;
+		public string stringID = string.Empty;
 		public int endTime;
 		public bool fullScreen;
 
