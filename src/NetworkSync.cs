@@ -155,9 +155,9 @@ namespace RENRELOR
             // clone then extrapolates with the received velocity.
             if (transform.position == item.Position && transform.rotation == item.Rotation)
             {
-                // Translate defaults to Space.Self, so Velocity is applied along the object's
-                // local axes.
-                transform.Translate(item.Velocity * deltaTime);
+                // Velocity is the Rigidbody's world-space velocity, so it moves the clone along the
+                // world axes.
+                transform.position += item.Velocity * deltaTime;
             }
             else
             {

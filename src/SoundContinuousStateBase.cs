@@ -54,10 +54,11 @@ namespace RENRELOR {
 		}
 
 		IEnumerator Fade(float time, bool play, AudioSource source) {
-			// Fade-in counts its whole time, its first step setting the volume near silence;
-			// fade-out starts from the current volume.
+			// Fade-in rises from silence over its whole time, its first step setting the volume
+			// near silence; fade-out falls from the current volume over that share of its time.
 			source.volume = Mathf.Clamp01(!play ? source.volume : 1f);
-			float startTime = time * source.volume;
+			float startTime = time;
+			time *= source.volume;
 
 			while (time > 0f) {
 				time -= Time.deltaTime;

@@ -112,10 +112,10 @@ public class UITests
 	public void Notification_SplitsLongMessage_OneButton_ClickSendsAndHides()
 	{
 		Listener ui = Start();
-		Content note = new Content { Message = new string('a', 180) + " " + new string('b', 120), Buttons = new[] { "OK" } };
+		Content note = new Content { Message = new string('a', 175) + " camouflage " + new string('b', 60), Buttons = new[] { "OK" } };
 		WndNotification wnd = Open<WndNotification>(PSYWindow.Notification, note);
 
-		Assert.Equal(new[] { 180, 120 }, new[] { Text(wnd.main.view, "Message1").Length, Text(wnd.main.view, "Message2").Length });
+		Assert.Equal(new[] { new string('a', 175), "camouflage " + new string('b', 60) }, new[] { Text(wnd.main.view, "Message1"), Text(wnd.main.view, "Message2") });
 		Assert.Equal(320 + 40f, wnd.main.Rect.sizeDelta.y);
 		Assert.Equal(Vector3.zero, wnd.main.transform.Find("ButtonCancel").localScale);
 		wnd.main.transform.Find("ButtonAccept").GetComponent<PSYView>().OnPointerClick();
@@ -210,6 +210,8 @@ public class UITests
 		TestGame.Seconds(10f);
 		Assert.Equal("50s", Text(button, "Time"));
 		Assert.Equal(10 / 60.5f, button.GetWidget("Background").Fill, 2);
+		PSYGUI.Event(PSYEvent.ModuleTypeSelected, PSYTools.ToParam(0));
+		Assert.Equal("1m", Text(button, "Time"));
 
 		PSYGUI.Event(PSYEvent.ModuleTypeSelected, PSYTools.ToParam(1));
 		Assert.Equal("Fully upgraded", Text(button, "Value"));

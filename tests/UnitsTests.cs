@@ -1,5 +1,5 @@
 using System.IO;
-using System.Reflection;
+using System.Text.Json;
 using RENRELOR;
 using UnityEngine;
 using Xunit;
@@ -16,11 +16,6 @@ public class UnitsTests
 
 	class Engine : MonoBehaviour
 	{
-	}
-
-	static void SetField(object target, string name, object value)
-	{
-		target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
 	}
 
 	static VehicleController Vehicle()
@@ -49,11 +44,10 @@ public class UnitsTests
 		Assert.True((expected - actual).magnitude < 0.01f, expected + " != " + actual);
 	}
 
-	static TutorialTarget Target(bool disableOnStart, bool disableOnComplete)
+	static TutorialTarget Target(string fields)
 	{
-		TutorialTarget target = new GameObject("Target").AddComponent<TutorialTarget>();
-		SetField(target, "disableOnStart", disableOnStart);
-		SetField(target, "disableOnComplete", disableOnComplete);
+		JsonElement prefab = JsonDocument.Parse("{ \"components\": [ { \"type\": \"RENRELOR.TutorialTarget\", \"fields\": " + fields + " } ] }").RootElement;
+		TutorialTarget target = Object.Instantiate(Serializer.ReadPrefab(prefab).GetComponent<TutorialTarget>());
 		TestGame.Frames(1);
 		return target;
 	}
@@ -64,6 +58,7 @@ public class UnitsTests
 		PhotonNetwork.Ping = 100;
 		VehicleController own = Vehicle(), clone = Vehicle();
 		own.transform.position = new Vector3(1f, 0f, 0f);
+		own.transform.rotation = Quaternion.Euler(0f, 45f, 0f);
 		own.GetComponent<Rigidbody>().velocity = new Vector3(0f, 0f, 10f);
 		own.GetComponent<TurretController>().SetTurretAngle(30f);
 		own.GetComponent<TurretController>().SetCannonAngle(-5f);
@@ -169,11 +164,10 @@ public class UnitsTests
 	public void TutorialTarget_RegistersAndIsTheCommonOwnIndicator_CompleteHides()
 	{
 		TestGame.Start();
-		TutorialTarget target = Target(false, true);
+		TutorialTarget target = Target("{ \"root\": null, \"disableOnComplete\": true }");
 		ITutorialTarget kept = Assert.Single(StaticType.BattleTutorial.Instance<BattleTutorial>().Targets);
 		IIndicator indicator = target;
 		Assert.Same(target, kept);
-		SetField(target, "root", null);
 		Assert.Same(target.transform, kept.Root);
 		Assert.True(indicator.IsMine && !indicator.IsHidden);
 		Assert.Equal(TypeMapIndicator.Common, indicator.CurrentTypeMapIndicator);
@@ -186,7 +180,7 @@ public class UnitsTests
 	public void TutorialTarget_DisableOnStart_HiddenYetKept()
 	{
 		TestGame.Start();
-		TutorialTarget target = Target(true, false);
+		TutorialTarget target = Target("{ \"disableOnStart\": true }");
 		Assert.False(target.gameObject.activeSelf);
 		Assert.Contains(target, StaticType.BattleTutorial.Instance<BattleTutorial>().Targets);
 	}
@@ -234,7 +228,7 @@ public class UnitsTests
 	}
 
 	[Fact]
-	public void SoundContinuousState_FadesInOnAParentedSource_FadesOutThenStops()
+	public void SoundContinuousState_FadesInOnAParentedSource_FadesOutFromWhereItIsThenStops()
 	{
 		TestGame.Start();
 		Engine engine = new GameObject("Engine").AddComponent<Engine>();
@@ -246,14 +240,12 @@ public class UnitsTests
 
 		TestGame.Frames(15);
 		Assert.InRange(source.volume, 0.4f, 0.6f);
-		TestGame.Frames(20);
-		Assert.Equal(1f, source.volume);
 
 		hum.Play(false, engine, true);
-		TestGame.Frames(15);
-		Assert.InRange(source.volume, 0.4f, 0.6f);
+		TestGame.Frames(8);
+		Assert.InRange(source.volume, 0.2f, 0.3f);
 		Assert.True(source.isPlaying);
-		TestGame.Frames(20);
+		TestGame.Frames(10);
 		Assert.Equal(0f, source.volume);
 		Assert.False(source.isPlaying);
 	}

@@ -76,12 +76,14 @@ namespace RENRELOR
 			}
 		}
 
-		/// <summary> The seconds left of the delivery, out of deliveryTime. </summary>
+		/// <summary>
+		/// The seconds left of the delivery, out of deliveryTime; all of it when not InProgress.
+		/// </summary>
 		public Clamper ProgressTime
 		{
 			get
 			{
-				return new Clamper(0, deliveryEnd - Time.time, deliveryTime);
+				return new Clamper(0, status == Status.InProgress ? deliveryEnd - Time.time : deliveryTime, deliveryTime);
 			}
 		}
 

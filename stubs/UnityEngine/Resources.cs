@@ -101,7 +101,7 @@ namespace UnityEngine
 			var asset = (Object)New(FindType(json));
 			if (json.TryGetProperty("fields", out var values))
 				Read(asset, values, null);
-			FillBlanks(asset);
+			FillBlanks(asset, values);
 			(asset as ScriptableObject)?.Load();
 			return asset;
 		}
@@ -112,8 +112,8 @@ namespace UnityEngine
 			var root = Build(json, null, pending);
 			foreach (var (c, cj) in pending.Where(p => p.Item2.TryGetProperty("fields", out _)))
 				Read(c, cj.GetProperty("fields"), root);
-			foreach (var (c, _) in pending)
-				FillBlanks(c);
+			foreach (var (c, cj) in pending)
+				FillBlanks(c, cj.TryGetProperty("fields", out var values) ? values : default);
 			return root;
 		}
 
@@ -150,7 +150,7 @@ namespace UnityEngine
 			{
 				FieldInfo f = null;
 				for (var t = target.GetType(); f == null && t != null; t = t.BaseType)
-					f = t.GetFields(All).FirstOrDefault(x => new[] { v.Name, "m_" + v.Name, "<" + v.Name + ">k__BackingField" }.Contains(x.Name, StringComparer.OrdinalIgnoreCase));
+					f = t.GetFields(All).FirstOrDefault(x => Named(x, v.Name));
 				if (f == null)
 					throw new InvalidDataException("No field " + v.Name + " in " + target.GetType());
 				f.SetValue(target, Read(v.Value, f.FieldType, root));
@@ -193,6 +193,12 @@ namespace UnityEngine
 			return type.IsArray ? array : Activator.CreateInstance(type, array);
 		}
 
+		/// <summary> Whether the data's name is the field's, its auto-property's or Unity's m_ name, in any case. </summary>
+		private static bool Named(FieldInfo f, string name)
+		{
+			return new[] { name, "m_" + name, "<" + name + ">k__BackingField" }.Contains(f.Name, StringComparer.OrdinalIgnoreCase);
+		}
+
 		#endregion
 
 		#region Blanks
@@ -200,13 +206,15 @@ namespace UnityEngine
 		/// <summary>
 		/// What a blank prefab gives serialized fields still null: "", empty arrays and lists, new serializable
 		/// objects, and for a component's engine component fields a blank child (named after the field) with that component.
+		/// A field that the data sets to null stays an empty reference.
 		/// </summary>
-		public static void FillBlanks(Object target)
+		public static void FillBlanks(Object target, JsonElement data = default)
 		{
 			var type = target.GetType();
 			if (!filling.Add(type))
 				return;
-			foreach (var f in Fields(type).Where(f => !f.FieldType.IsValueType && f.GetValue(target) == null))
+			var empty = data.ValueKind == JsonValueKind.Object ? data.EnumerateObject().Where(v => v.Value.ValueKind == JsonValueKind.Null).Select(v => v.Name).ToArray() : new string[0];
+			foreach (var f in Fields(type).Where(f => !f.FieldType.IsValueType && f.GetValue(target) == null && !empty.Any(name => Named(f, name))))
 			{
 				var ft = f.FieldType;
 				object value = null;

@@ -90,29 +90,36 @@ namespace UnityEngine.UI
 			}
 		}
 
+		/// <summary>
+		/// Lines of perLine characters, broken at the last space that fits (where the line ends when a word is
+		/// longer); the space or newline at a break is not drawn. visible counts up to the end of line maxLines.
+		/// </summary>
 		private int Count(int perLine, int maxLines, out int visible)
 		{
 			visible = 0;
 			if (perLine <= 0 || maxLines <= 0)
 				return 0;
-			int line = 1, column = 0;
-			foreach (char c in m_Text)
+			int line = 1, start = 0, space = -1;
+			for (int i = 0; i < m_Text.Length; i++)
 			{
-				if (c == '\n' || column == perLine)
+				char c = m_Text[i];
+				bool blank = c == '\n' || c == ' ';
+				if (c != '\n' && i - start < perLine)
 				{
-					if (line == maxLines)
-						break;
-					line++;
-					column = 0;
-					if (c == '\n')
-					{
-						visible++;
-						continue;
-					}
+					if (blank)
+						space = i;
+					continue;
 				}
-				column++;
-				visible++;
+				int end = blank || space <= start ? i : space;
+				if (line == maxLines)
+				{
+					visible = end;
+					return line;
+				}
+				line++;
+				start = end == i && !blank ? i : end + 1;
 			}
+			visible = m_Text.Length;
 			return line;
 		}
 	}
