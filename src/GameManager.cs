@@ -3,8 +3,8 @@ using UnityEngine;
 namespace RENRELOR
 {
 	/// <summary>
-	/// The start of the game: creates the services that the game looks up, then enters the hangar as
-	/// the garage scene does.
+	/// The start of the game: creates the services that the game looks up, then enters the hangar
+	/// as the garage scene does.
 	/// </summary>
 	public class GameManager : SenderService
 	{

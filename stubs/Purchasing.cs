@@ -29,7 +29,6 @@ namespace UnityEngine.Purchasing
 
 	public enum PurchaseProcessingResult
 	{
-		Complete,
 		Pending
 	}
 
@@ -69,7 +68,7 @@ namespace UnityEngine.Purchasing
 		public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
 		{
 			// The stand-in is the store of the first id given.
-			products.Add(new ProductDefinition(id, storeIDs.ids.Values.FirstOrDefault() ?? id, type));
+			products.Add(new ProductDefinition(id, storeIDs.ids.Values.FirstOrDefault() ?? id));
 			return this;
 		}
 	}
@@ -78,14 +77,12 @@ namespace UnityEngine.Purchasing
 	{
 		public string id { get; private set; }
 		public string storeSpecificId { get; private set; }
-		public ProductType type { get; private set; }
 		public bool enabled { get; private set; }
 
-		public ProductDefinition(string id, string storeSpecificId, ProductType type)
+		public ProductDefinition(string id, string storeSpecificId)
 		{
 			this.id = id;
 			this.storeSpecificId = storeSpecificId;
-			this.type = type;
 			enabled = true;
 		}
 	}

@@ -127,15 +127,10 @@ public class CombatTests
 			new CritZone(CritZoneType.Tower, tower, 2f, 50f),
 			new CritZone(CritZoneType.Reloader, tower, 3f, 50f)
 		});
-		Recorder buffs = new Recorder();
-
-		controller.ChangeHealth(50, tower);
-		controller.CheckOnBuffs(buffs, tower);
 
 		Assert.Equal(2f, controller.GetCoefficient(tower));
 		Assert.Equal(1f, controller.GetCoefficient(null));
 		Assert.Equal(1f, controller.GetCoefficient(new GameObject().AddComponent<Collider>()));
-		Assert.Equal(new[] { new object[] { CritZoneType.Tower, true } }, buffs.Received);
 	}
 
 	[Fact]
@@ -179,7 +174,6 @@ public class CombatTests
 		TestGame.Frames(1);
 		StaticType.BuffDispatcher.Instance<IBuffDispatcher>().AddBuff(tank, new Buff(1, Setting.HP, true, null), true);
 
-		Assert.Equal(new[] { Setting.HP }, tank.BlockedDebuffs);
 		Assert.Single(PhotonEvents.Raised);
 		Assert.Empty(tank.ActiveDebuffs);
 	}

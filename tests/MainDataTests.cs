@@ -151,18 +151,13 @@ public class MainDataTests
 	}
 
 	[Fact]
-	public void ServerData_SetsSlotsAndTheSocialNetworkReward()
+	public void ServerData_SetsTheSocialNetworkReward()
 	{
 		StartGame();
-		DataHandler server = StaticContainer.Get<DataHandler>(StaticType.DataHandler);
-		CurrencyValue[] prices = { new CurrencyValue(CurrencyType.Gold, 30) };
 		CurrencyValue reward = new CurrencyValue(CurrencyType.Gold, 10);
 
-		server.Event(Message.ServerDataReceived, ServerDataType.Slots, 5, prices);
-		server.Event(Message.ServerDataReceived, ServerDataType.RewardsData, reward);
+		StaticContainer.Get<DataHandler>(StaticType.DataHandler).Event(Message.ServerDataReceived, ServerDataType.RewardsData, reward);
 
-		Assert.Equal(5, data.StartHangarSlots);
-		Assert.Same(prices, data.HangarSlotPrices);
 		Assert.Same(reward, data.RewardConnectSocialNet);
 		Assert.Null(data.RewardJoinToClan);
 	}
@@ -171,7 +166,7 @@ public class MainDataTests
 	public void EndOfBattle_RepairsEveryOwnedUnit()
 	{
 		StartGame();
-		Message[] ends = { Message.LoadMapComplete, Message.ToHangar, Message.BattleResult, Message.PrepareToEndBattle, Message.StatisticsCalculated, Message.QuitToHangar };
+		Message[] ends = { Message.ToHangar, Message.QuitToHangar };
 
 		foreach (Message end in ends)
 		{

@@ -155,6 +155,7 @@ public class UnitsTests
 		UnitWeapon weapon = (UnitWeapon) vehicle.Weapon;
 		Assert.Contains(effects, weapon.Subscribers);
 		weapon.Shoot();
+		Assert.Contains(PlayerLoop.coroutines, c => c.owner == effects);
 
 		Object.Destroy(effects.gameObject);
 		Assert.DoesNotContain(effects, game.Subscribers);

@@ -11,7 +11,9 @@ namespace RENRELOR
 		/// <summary> The store the game is published on. </summary>
 		public const string Store = "GooglePlay";
 
-		/// <summary> Every cash product of the catalog; with activeOnly, only its active ones. </summary>
+		/// <summary>
+		/// Every cash product of the catalog; with activeOnly, only its active ones.
+		/// </summary>
 		public static List<TelronoProduct> GetProducts(bool activeOnly)
 		{
 			List<TelronoProduct> list = new List<TelronoProduct>();

@@ -94,7 +94,9 @@ namespace RENRELOR
 			return array[random.Next(array.Length)];
 		}
 
-		/// <summary> The angle from v1 to v2 around n, in degrees, negative when turning the other way. </summary>
+		/// <summary>
+		/// The angle from v1 to v2 around n, in degrees, negative when turning the other way.
+		/// </summary>
 		public static float AngleSigned(this Vector3 v1, Vector3 v2, Vector3 n)
 		{
 			float crossX = v1.y * v2.z - v1.z * v2.y;

@@ -47,7 +47,9 @@ namespace RENRELOR
 			instances[type] = instance;
 		}
 
-		/// <summary> The instance under that type, or default when it is absent or not a T. </summary>
+		/// <summary>
+		/// The instance under that type, or default when it is absent or not a T.
+		/// </summary>
 		public static T Get<T>(StaticType type)
 		{
 			IStatic instance;

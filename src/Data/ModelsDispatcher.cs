@@ -3,7 +3,8 @@ using UnityEngine;
 namespace RENRELOR
 {
 	/// <summary>
-	/// Keeps which unit the hangar shows: the one last selected in the UI, else the first owned one.
+	/// Keeps which unit the hangar shows: the one last selected in the UI, else the first owned
+	/// one.
 	/// </summary>
 	public class ModelsDispatcher : StaticService, IModelsDispatcher, ISubscriber
 	{
@@ -17,7 +18,9 @@ namespace RENRELOR
 
 		private int selectedUnit = -1;
 
-		/// <summary> ID of the shown unit; -1 when nothing is selected and no unit is owned. </summary>
+		/// <summary>
+		/// ID of the shown unit; -1 when nothing is selected and no unit is owned.
+		/// </summary>
 		public int SelectedUnit
 		{
 			get
@@ -41,7 +44,8 @@ namespace RENRELOR
 
 		public void Reaction(Message message, params object[] parameters)
 		{
-			// A negative id asks MainData to take this dispatcher's choice, so it is no choice here.
+			// A negative id asks MainData to take this dispatcher's choice, so it is no choice
+			// here.
 			if (message == Message.UnitHangarSelected && parameters.Get<int>(0) >= 0)
 			{
 				selectedUnit = parameters.Get<int>(0);

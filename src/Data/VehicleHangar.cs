@@ -138,7 +138,9 @@ namespace RENRELOR
 
 		#region Public methods
 
-		/// <summary> Prepares the unit for the hangar: its sale price follows its price and sale share. </summary>
+		/// <summary>
+		/// Prepares the unit for the hangar: its sale price follows its price and sale share.
+		/// </summary>
 		public void Init()
 		{
 			SalePrice = price.Clone();

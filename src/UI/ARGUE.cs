@@ -21,13 +21,15 @@ namespace RENRELOR
 		#region Properties
 		public static ARPage Page { get; private set; }
 
-		/// <summary> True while the player uses a gamepad: hot keys work and gamepad frames show. </summary>
+		/// <summary>
+		/// True while the player uses a gamepad: hot keys work and gamepad frames show.
+		/// </summary>
 		public static bool IsGamepad { get; set; }
 		#endregion
 
 		/// <summary>
-		/// Shows the page: hides the windows of other pages, opens its own that are closed (with param),
-		/// keeps the page and tells the UI manager's subscribers with Message.Page.
+		/// Shows the page: hides the windows of other pages, opens its own that are closed (with
+		/// param), keeps the page and tells the UI manager's subscribers with Message.Page.
 		/// </summary>
 		public static void Layout(ARPage page, PSYParams param = null)
 		{
@@ -68,7 +70,10 @@ namespace RENRELOR
 	{
 		static IUIModule[] unitModules;
 
-		/// <summary> The selected unit's modules; the shipped set (Resources/UI/Modules) until the game sets them. </summary>
+		/// <summary>
+		/// The selected unit's modules; the shipped set (Resources/UI/Modules) until the game sets
+		/// them.
+		/// </summary>
 		public static IUIModule[] UnitModules
 		{
 			get
@@ -138,7 +143,9 @@ namespace RENRELOR
 		}
 		#endregion
 
-		/// <summary> Asks the game for data: Message.DataRequest(type, key, args...) from the UI manager. </summary>
+		/// <summary>
+		/// Asks the game for data: Message.DataRequest(type, key, args...) from the UI manager.
+		/// </summary>
 		public static void DataRequest(DataType type, DataKey key, params object[] args)
 		{
 			UIManager manager = StaticContainer.Get<UIManager>(StaticType.UI);

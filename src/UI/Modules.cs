@@ -3,7 +3,10 @@ using UnityEngine;
 
 namespace RENRELOR
 {
-	/// <summary> A module of a unit, upgraded level by level; a bought level is delivered after deliveryTime seconds. </summary>
+	/// <summary>
+	/// A module of a unit, upgraded level by level; a bought level is delivered after deliveryTime
+	/// seconds.
+	/// </summary>
 	[Serializable]
 	public class UnitModule : IUIModule
 	{

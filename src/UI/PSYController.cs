@@ -29,7 +29,10 @@ namespace RENRELOR
 		Coroutine updater;
 
 		#region Properties
-		/// <summary> The view on this object, added when there is none (also before Awake, on an inactive object). </summary>
+		/// <summary>
+		/// The view on this object, added when there is none (also before Awake, on an inactive
+		/// object).
+		/// </summary>
 		public PSYView view
 		{
 			get
@@ -62,7 +65,9 @@ namespace RENRELOR
 		#endregion
 
 		#region Setup
-		/// <summary> Takes the params of a new content, then lets the controller read them. </summary>
+		/// <summary>
+		/// Takes the params of a new content, then lets the controller read them.
+		/// </summary>
 		public virtual void Setup(PSYParams param)
 		{
 			OnSetup(param);
@@ -158,7 +163,9 @@ namespace RENRELOR
 		#endregion
 
 		#region Children
-		/// <summary> A new item of that kind under parent; its view makes its widgets as they are set. </summary>
+		/// <summary>
+		/// A new item of that kind under parent; its view makes its widgets as they are set.
+		/// </summary>
 		public PSYController AddChild(PSYItem item, Transform parent)
 		{
 			GameObject go = new GameObject(item.ToString());

@@ -58,7 +58,8 @@ namespace RENRELOR
 		#region Windows
 		/// <summary>
 		/// Opens the window (anew when it is open): its controller from the prefab UI/window, or a
-		/// blank one, under the UI manager; Setup, Init, then its view opens. Every window hears WindowOpened.
+		/// blank one, under the UI manager; Setup, Init, then its view opens. Every window hears
+		/// WindowOpened.
 		/// </summary>
 		public static PSYController Show(PSYWindow window, PSYParams param = null)
 		{
@@ -116,7 +117,9 @@ namespace RENRELOR
 			return manager && manager.Windows.TryGetValue(window, out controller) && controller ? controller : null;
 		}
 
-		/// <summary> The window's place among the windows (later ones are drawn above), -1 when it is closed. </summary>
+		/// <summary>
+		/// The window's place among the windows (later ones are drawn above), -1 when it is closed.
+		/// </summary>
 		public static int GetWindowSiblingIndex(PSYWindow window)
 		{
 			PSYController controller = GetWindow(window);
@@ -124,7 +127,10 @@ namespace RENRELOR
 			return controller ? controller.transform.GetSiblingIndex() : -1;
 		}
 
-		/// <summary> The first controller of the open windows whose view is that item, with that index (any when index is negative). </summary>
+		/// <summary>
+		/// The first controller of the open windows whose view is that item, with that index (any
+		/// when index is negative).
+		/// </summary>
 		public static PSYController GetController(PSYItem item, int index)
 		{
 			UIManager manager = Manager;
@@ -150,7 +156,9 @@ namespace RENRELOR
 		#endregion
 
 		#region Events
-		/// <summary> MessageBox opens the message box; each open window, then the UI manager, gets the event. </summary>
+		/// <summary>
+		/// MessageBox opens the message box; each open window, then the UI manager, gets the event.
+		/// </summary>
 		public static void Event(PSYEvent e, PSYParams param)
 		{
 			if (e == PSYEvent.MessageBox)
@@ -178,7 +186,9 @@ namespace RENRELOR
 		#endregion
 
 		#region Localization
-		/// <summary> The text of a key from Resources/Localization.json; an unknown key shows as itself. </summary>
+		/// <summary>
+		/// The text of a key from Resources/Localization.json; an unknown key shows as itself.
+		/// </summary>
 		public static string Localize(string key)
 		{
 			if (texts == null)
@@ -194,7 +204,9 @@ namespace RENRELOR
 		#endregion
 	}
 
-	/// <summary> The UI's size in its own units: 1080 high, as wide as the screen's shape gives. </summary>
+	/// <summary>
+	/// The UI's size in its own units: 1080 high, as wide as the screen's shape gives.
+	/// </summary>
 	public class PSYResolutionParameters
 	{
 		public const int ReferenceHeight = 1080;
@@ -232,8 +244,9 @@ namespace RENRELOR
 		}
 
 		/// <summary>
-		/// The time as its largest parts units (at most parts of them, zero parts left out), each with
-		/// its letter: "1h 5m", "50s". A unit turned off folds into the next smaller one; pad writes two digits.
+		/// The time as its largest parts units (at most parts of them, zero parts left out), each
+		/// with its letter: "1h 5m", "50s". A unit turned off folds into the next smaller one; pad
+		/// writes two digits.
 		/// </summary>
 		public static string GetTimeString(int seconds, int parts, bool hours, bool minutes, bool days, bool secs, bool pad)
 		{
@@ -267,7 +280,9 @@ namespace RENRELOR
 			return text.ToString();
 		}
 
-		/// <summary> The position of item index among count items spacing apart, centred on 0. </summary>
+		/// <summary>
+		/// The position of item index among count items spacing apart, centred on 0.
+		/// </summary>
 		public static float GetCenteredItemsPosition(int count, int index, float spacing)
 		{
 			return (index - (count - 1) / 2f) * spacing;

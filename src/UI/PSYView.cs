@@ -38,7 +38,9 @@ namespace RENRELOR
 			}
 		}
 
-		/// <summary> Where a pointer goes: the controller above this view's own, while the UI takes input. </summary>
+		/// <summary>
+		/// Where a pointer goes: the controller above this view's own, while the UI takes input.
+		/// </summary>
 		PSYController Receiver
 		{
 			get
@@ -127,7 +129,9 @@ namespace RENRELOR
 			Play(e, false);
 		}
 
-		/// <summary> Sets the value of an animation's key; the animation plays to it next time. </summary>
+		/// <summary>
+		/// Sets the value of an animation's key; the animation plays to it next time.
+		/// </summary>
 		public void SetAnimationValue(PSYAnimationEvent e, float key, Vector4 value)
 		{
 			if (!animationValues.ContainsKey(e))
@@ -138,7 +142,9 @@ namespace RENRELOR
 			animationValues[e][key] = value;
 		}
 
-		/// <summary> An animation runs for a frame and then tells the controller it completed. </summary>
+		/// <summary>
+		/// An animation runs for a frame and then tells the controller it completed.
+		/// </summary>
 		void Play(PSYAnimationEvent e, bool instant)
 		{
 			if (instant || !gameObject.activeInHierarchy)
@@ -279,7 +285,9 @@ namespace RENRELOR
 			Rect.anchoredPosition = new Vector2(x, Rect.anchoredPosition.y);
 		}
 
-		/// <summary> Scales the widget; there is no tween, so animated or not it takes the scale at once. </summary>
+		/// <summary>
+		/// Scales the widget; there is no tween, so animated or not it takes the scale at once.
+		/// </summary>
 		public void SetScale(Vector2 scale, bool animated)
 		{
 			transform.localScale = new Vector3(scale.x, scale.y, 1f);

@@ -23,7 +23,9 @@ namespace RENRELOR
 		}
 
 		#region ISubscriber implementation
-		/// <summary> The game asks for a page (LayoutRequest) or locks and unlocks the UI (LockUI). </summary>
+		/// <summary>
+		/// The game asks for a page (LayoutRequest) or locks and unlocks the UI (LockUI).
+		/// </summary>
 		public void Reaction(Message message, params object[] parameters)
 		{
 			switch (message)
@@ -39,7 +41,10 @@ namespace RENRELOR
 		}
 		#endregion
 
-		/// <summary> A window's event goes to the game as Message.UIEvent(e, param); a UI sound request plays the sound. </summary>
+		/// <summary>
+		/// A window's event goes to the game as Message.UIEvent(e, param); a UI sound request plays
+		/// the sound.
+		/// </summary>
 		internal void OnUIEvent(PSYEvent e, PSYParams param)
 		{
 			if (e == PSYEvent.SoundRequestUI)

@@ -11,12 +11,10 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		public Color color = Color.white;
 	}
 
 	public sealed class AudioClip : Object
 	{
-		public float length;
 	}
 
 	#endregion
@@ -62,12 +60,10 @@ namespace UnityEngine
 
 	public sealed class Camera : Behaviour
 	{
-		public float fieldOfView = 60f;
 	}
 
 	public class Collider : Component
 	{
-		public bool enabled = true;
 	}
 
 	/// <summary> material is this renderer's own copy of sharedMaterial, made on first access, which it then shares. </summary>
@@ -93,11 +89,6 @@ namespace UnityEngine
 
 	public sealed class ParticleSystem : Component
 	{
-		public bool isPlaying { get; private set; }
-
-		public void Play() => isPlaying = true;
-
-		public void Stop() => isPlaying = false;
 	}
 
 	public sealed class Canvas : Behaviour

@@ -187,9 +187,6 @@ namespace UnityEngine
 		public static Color green => new Color(0, 1, 0);
 		public static Color yellow => new Color(1, 0.92156863f, 0.015686275f);
 		public static Color cyan => new Color(0, 1, 1);
-
-		public static bool operator ==(Color x, Color y) => x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a;
-		public static bool operator !=(Color x, Color y) => !(x == y);
 	}
 
 	[Serializable]
@@ -202,17 +199,10 @@ namespace UnityEngine
 	public struct LayerMask
 	{
 		public int value;
-
-		public static implicit operator int(LayerMask mask) => mask.value;
-		public static implicit operator LayerMask(int value) => new LayerMask { value = value };
 	}
 
 	public static class Random
 	{
-		private static readonly System.Random random = new System.Random();
-
-		public static int Range(int min, int max) => max > min ? random.Next(min, max) : min;
-		public static float Range(float min, float max) => min + (max - min) * (float)random.NextDouble();
 	}
 
 	#endregion

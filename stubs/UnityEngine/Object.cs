@@ -70,14 +70,6 @@ namespace UnityEngine
 
 	public class ScriptableObject : Object
 	{
-		public static T CreateInstance<T>() where T : ScriptableObject
-		{
-			var so = (T)Activator.CreateInstance(typeof(T), true);
-			Serializer.FillBlanks(so);
-			so.Load();
-			return so;
-		}
-
 		internal void Load()
 		{
 			Messages.Send(this, "Awake");

@@ -63,10 +63,6 @@ namespace UnityEngine
 
 		public Transform parent { get; private set; }
 
-		public int childCount => children.Count;
-
-		public Transform GetChild(int index) => children[index];
-
 		/// <summary> Keeps the world position and rotation unless told otherwise. </summary>
 		public void SetParent(Transform parent, bool worldPositionStays = true)
 		{

@@ -31,7 +31,6 @@ namespace UnityEngine.UI
 
 	public class ScrollRect : MonoBehaviour
 	{
-		public RectTransform content;
 	}
 
 	/// <summary>
