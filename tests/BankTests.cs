@@ -154,7 +154,7 @@ public class BankTests
 		Assert.Equal(Loading.SceneName, SceneManager.GetActiveScene().name);
 
 		SceneManager.LoadScene("Garage");
-		((BankController) bank).BuyVip("vip_30");
+		((BankController) bank).BuyVip("vip_99");
 		TestGame.Frames(1);
 
 		Assert.Equal(new[] { true, false, false }, probe.Locks);
