@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace RENRELOR
@@ -6,6 +7,7 @@ namespace RENRELOR
   public class CameraEffects : MonoBehaviour, ISubscriber
   {
     private ICamera camera;
+    private List<IUnitWeapon> weapons = new List<IUnitWeapon>();
     [SerializeField]
     private float effectPoint = 2.5f;
     [SerializeField]
@@ -26,8 +28,9 @@ namespace RENRELOR
 
     private void OnDestroy()
     {
-      // Unsubscribes so the manager stops messaging a destroyed component.
+      // Unsubscribes so the manager and the weapons stop messaging a destroyed component.
       StaticType.GameManager.RemoveSubscriber(this);
+      weapons.ForEach(weapon => weapon.RemoveSubscriber(this));
     }
 
     public string Description
@@ -45,7 +48,8 @@ namespace RENRELOR
         case Message.UnitBattleCreated:
           // Each unit created in battle gets its weapon subscribed, so its WeaponUsed messages
           // reach this Reaction. Parameter 0 must be an IUnitBehaviour.
-          parameters.Get<IUnitBehaviour>(0).Weapon.AddSubscriber(this);
+          weapons.Add(parameters.Get<IUnitBehaviour>(0).Weapon);
+          weapons[weapons.Count - 1].AddSubscriber(this);
           break;
         case Message.WeaponUsed:
           StartCoroutine(ShotEffect(time));

@@ -538,7 +538,7 @@ namespace RENRELOR
 					ce = Consumables[i];
 					
 					// A hidden consumable is listed only when the selected unit already has it.
-					if (ce.IsHidden && !SelectedHangarUnit.HasConsumable(ce.ID))
+					if (ce.IsHidden && (SelectedHangarUnit == null || !SelectedHangarUnit.HasConsumable(ce.ID)))
 					{
 						continue;
 					}
@@ -858,8 +858,11 @@ namespace RENRELOR
 		{
 			int numberSlot = -1;
 
-			// An unknown slot ID gives 0, not -1, because TryGetValue overwrites the default.
-			consumableSlotIDNumber.TryGetValue(slotID,out numberSlot);
+			// An unknown slot ID gives -1.
+			if (!consumableSlotIDNumber.TryGetValue(slotID,out numberSlot))
+			{
+				numberSlot = -1;
+			}
 
 			return numberSlot;
 		}
@@ -874,8 +877,11 @@ namespace RENRELOR
 
 			if (consumablesSlot != null)
 			{
-				// A missing number gives 0 from TryGetValue, not -1.
-				consumablesSlot.TryGetValue(numberSlot, out slotID);
+				// A missing number gives -1.
+				if (!consumablesSlot.TryGetValue(numberSlot, out slotID))
+				{
+					slotID = -1;
+				}
 			}
 
 			return slotID;

@@ -107,12 +107,7 @@ namespace RENRELOR
 	
 		private void OnDestroy()
 		{
-			// Material instances are destroyed here only in the editor.
-			if (Application.isEditor == false)
-			{
-				return;
-			}
-
+			// Material instances are destroyed here, in the editor and in a built player alike.
 			if (allMaterials == null)
 			{
 				return;

@@ -182,8 +182,9 @@ namespace RENRELOR
                 CurrentHistoryItem.Rotation = transform.rotation;
                 CurrentHistoryItem.Velocity = Rigidbody.velocity;
 
-                // Send order is position, rotation, velocity, turret, cannon. Turret and cannon
-                // are omitted when those transforms are null.
+                // Send order is position, rotation, velocity, turret, cannon. The turret angle is
+                // sent as 0 without a turret, so the cannon keeps its place; the cannon is omitted
+                // when its transform is null.
                 stream.SendNext(CurrentHistoryItem.Position);
                 stream.SendNext(CurrentHistoryItem.Rotation);
                 stream.SendNext(CurrentHistoryItem.Velocity);
@@ -191,8 +192,8 @@ namespace RENRELOR
                 if (TurretController.Turret != null)
                 {
                     CurrentHistoryItem.Turret = TurretController.Turret.localEulerAngles.y;
-                    stream.SendNext(CurrentHistoryItem.Turret);
                 }
+                stream.SendNext(CurrentHistoryItem.Turret);
 
                 if (TurretController.Cannon != null)
                 {

@@ -58,7 +58,7 @@ namespace RENRELOR {
 			pos += new Vector2(320, -100);
 
 			// Clamps the popup so the whole window stays inside the visible area.
-			pos = new Vector2(Mathf.Clamp(pos.x, -PSYGUI.ResolutionParameters.ActiveWidth / 2 + Rect.sizeDelta.x / 2, PSYGUI.ResolutionParameters.ActiveWidth / 2 - 220), Mathf.Clamp(pos.y, -Screen.height / 2 + Rect.sizeDelta.y / 2, Screen.height / 2 - 132));
+			pos = new Vector2(Mathf.Clamp(pos.x, -PSYGUI.ResolutionParameters.ActiveWidth / 2 + Rect.sizeDelta.x / 2, PSYGUI.ResolutionParameters.ActiveWidth / 2 - 220), Mathf.Clamp(pos.y, -PSYGUI.ResolutionParameters.ActiveHeight / 2 + Rect.sizeDelta.y / 2, PSYGUI.ResolutionParameters.ActiveHeight / 2 - 132));
 
 			Rect.anchoredPosition = pos;
 		}

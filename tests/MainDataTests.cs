@@ -218,7 +218,7 @@ public class MainDataTests
 		Assert.Contains("Provisions", log.ToString());
 		Assert.Equal(ConsumableSlotType.None, data.GetSlotTypeById(99));
 		Assert.Equal(ConsumableSlotType.None, data.GetConsumableSlotTypeByID(99));
-		Assert.Equal(0, data.GetNumberBySloId(99));
+		Assert.Equal(-1, data.GetNumberBySloId(99));
 		Assert.Null(data.GetSlotsByID(ConsumableSlotType.Provisions));
 		Assert.Equal(-1, data.GetSlotIDByNumber(ConsumableSlotType.Provisions, 0));
 	}

@@ -253,11 +253,15 @@ public class UITests
 	public void PopupPlayer_TwoButtonsByMouse_FriendAndStatsRequests()
 	{
 		Listener ui = Start();
+		Screen.width = 1280;
+		Screen.height = 720;
 		Input.mousePosition = new Vector3(100, 100);
 		WndPopupPlayer popup = Open<WndPopupPlayer>(PSYWindow.PopupPlayer, new Content { ID = 42, IsFriend = true });
 		PSYView[] buttons = popup.GetComponentsInChildren<PSYView>().Where(v => v.index >= 100).ToArray();
+		Screen.width = 1920;
+		Screen.height = 1080;
 
-		Assert.Equal(new Vector2(-540, -408), popup.Rect.anchoredPosition);
+		Assert.Equal(new Vector2(-490, -408), popup.Rect.anchoredPosition);
 		Assert.Equal(new[] { 61f, -61f }, buttons.Select(b => b.transform.localPosition.y));
 		Assert.Equal("Remove friend", Text(buttons[0], "Text"));
 		Assert.Equal("Sprites/ButtonRed", buttons[0].GetWidget("Background").Image.sprite.name);

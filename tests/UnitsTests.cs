@@ -89,6 +89,18 @@ public class UnitsTests
 	}
 
 	[Fact]
+	public void NetworkSync_VehicleWithoutTurret_CloneGetsTheCannonAngle()
+	{
+		JsonElement prefab = JsonDocument.Parse("{ \"components\": [ { \"type\": \"UnityEngine.Rigidbody\" }, { \"type\": \"RENRELOR.TurretController\", \"fields\": { \"turret\": null } }, { \"type\": \"RENRELOR.NetworkSync\" }, { \"type\": \"RENRELOR.VehicleController\" } ] }").RootElement;
+		VehicleController tank = Serializer.ReadPrefab(prefab).GetComponent<VehicleController>();
+		VehicleController own = Object.Instantiate(tank), clone = Object.Instantiate(tank);
+		own.GetComponent<TurretController>().SetCannonAngle(-5f);
+
+		Receive(clone, Send(own));
+		Assert.Equal(355f, clone.GetComponent<TurretController>().Cannon.localEulerAngles.x, 2);
+	}
+
+	[Fact]
 	public void NetworkSync_ShortMessage_FillsOnlyLeadingFields()
 	{
 		VehicleController clone = Vehicle();

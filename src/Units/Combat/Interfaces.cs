@@ -30,6 +30,8 @@ namespace RENRELOR
 	public interface IUnitWeapon
 	{
 		void AddSubscriber(ISubscriber subscriber);
+
+		void RemoveSubscriber(ISubscriber subscriber);
 	}
 
 	public interface IHPSystem
