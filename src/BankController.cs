@@ -213,41 +213,41 @@ namespace RENRELOR
 			for (int i = 0; i < bankOffersList.Count; i++)
 			{
 				BankOffers bankOffers = new BankOffers();
-				Dictionary<string, object> dictionary2 = bankOffersList[i] as Dictionary<string, object>;
-				if (dictionary2.ContainsKey("id"))
+				Dictionary<string, object> data = bankOffersList[i] as Dictionary<string, object>;
+				if (data.ContainsKey("id"))
 				{
-					bankOffers.stringID = (dictionary2["id"] as string);
+					bankOffers.stringID = (data["id"] as string);
 				}
 
-				if (dictionary2.ContainsKey("price"))
+				if (data.ContainsKey("price"))
 				{
-					Dictionary<string, object> dictionary3 = dictionary2["price"] as Dictionary<string, object>;
-					if (dictionary3.ContainsKey("currency") && dictionary3.ContainsKey("value"))
+					Dictionary<string, object> price = data["price"] as Dictionary<string, object>;
+					if (price.ContainsKey("currency") && price.ContainsKey("value"))
 					{
 						CurrencyType type = CurrencyType.Silver;
-						if (dictionary3["currency"] as string == "gold")
+						if (price["currency"] as string == "gold")
 						{
 							type = CurrencyType.Gold;
 						}
 
-						if (dictionary3["currency"] as string == "silver")
+						if (price["currency"] as string == "silver")
 						{
 							type = CurrencyType.Silver;
 						}
 
-						float amount = float.Parse(dictionary3["value"].ToString());
-						bankOffers.price = new CurrencyValue(type, (double)amount);
+						float amount = float.Parse(price["value"].ToString());
+						bankOffers.price = new CurrencyValue(type, amount);
 					}
 				}
 
-				if (dictionary2.ContainsKey("endTime"))
+				if (data.ContainsKey("endTime"))
 				{
-					bankOffers.endTime = int.Parse(dictionary2["endTime"].ToString());
+					bankOffers.endTime = int.Parse(data["endTime"].ToString());
 				}
 
-				if (dictionary2.ContainsKey("fullScreen"))
+				if (data.ContainsKey("fullScreen"))
 				{
-					bankOffers.fullScreen = (bool)dictionary2["fullScreen"];
+					bankOffers.fullScreen = (bool)data["fullScreen"];
 					if (bankOffers.fullScreen)
 					{
 						this.uiFullScreenSaleBankOffers.Add(bankOffers);
@@ -272,29 +272,29 @@ namespace RENRELOR
 
 			for (int i = 0; i < vipsOffersList.Count; i++)
 			{
-				Dictionary<string, object> dictionary2 = vipsOffersList[i] as Dictionary<string, object>;
+				Dictionary<string, object> data = vipsOffersList[i] as Dictionary<string, object>;
 				// VIP offers without both id and durationDiff are skipped silently.
-				if (dictionary2.ContainsKey("id") && dictionary2.ContainsKey("durationDiff"))
+				if (data.ContainsKey("id") && data.ContainsKey("durationDiff"))
 				{
 					VipOffer vipOffer = new VipOffer();
-					if (dictionary2.ContainsKey("id"))
+					if (data.ContainsKey("id"))
 					{
-						vipOffer.stringID = (dictionary2["id"] as string);
+						vipOffer.stringID = (data["id"] as string);
 					}
 
-					if (dictionary2.ContainsKey("durationDiff"))
+					if (data.ContainsKey("durationDiff"))
 					{
-						vipOffer.durationInSeconds = int.Parse(dictionary2["durationDiff"].ToString());
+						vipOffer.durationInSeconds = int.Parse(data["durationDiff"].ToString());
 					}
 
-					if (dictionary2.ContainsKey("endTime"))
+					if (data.ContainsKey("endTime"))
 					{
-						vipOffer.endTime = int.Parse(dictionary2["endTime"].ToString());
+						vipOffer.endTime = int.Parse(data["endTime"].ToString());
 					}
 
-					if (dictionary2.ContainsKey("fullScreen"))
+					if (data.ContainsKey("fullScreen"))
 					{
-						vipOffer.fullScreen = (bool)dictionary2["fullScreen"];
+						vipOffer.fullScreen = (bool)data["fullScreen"];
 						if (vipOffer.fullScreen)
 						{
 							this.uiFullScreenSaleBankOffers.Add(vipOffer);
@@ -319,95 +319,95 @@ namespace RENRELOR
 			for (int i = 0; i < products.Count; i++)
 			{
 				ProductDonateCatalog productDonateCatalog = new ProductDonateCatalog();
-				Dictionary<string, object> dictionary2 = products[i] as Dictionary<string, object>;
-				if (dictionary2.ContainsKey("id"))
+				Dictionary<string, object> data = products[i] as Dictionary<string, object>;
+				if (data.ContainsKey("id"))
 				{
-					productDonateCatalog.stringID = (dictionary2["id"] as string);
+					productDonateCatalog.stringID = (data["id"] as string);
 				}
 
-				if (dictionary2.ContainsKey("forCash"))
+				if (data.ContainsKey("forCash"))
 				{
-					productDonateCatalog.forCash = (bool)dictionary2["forCash"];
+					productDonateCatalog.forCash = (bool)data["forCash"];
 				}
 
-				if (dictionary2.ContainsKey("type"))
+				if (data.ContainsKey("type"))
 				{
-					productDonateCatalog.donationType = this.ParsDonationType(dictionary2["type"].ToString());
+					productDonateCatalog.donationType = this.ParseDonationType(data["type"].ToString());
 				}
 
-				if (dictionary2.ContainsKey("image"))
+				if (data.ContainsKey("image"))
 				{
-					productDonateCatalog.image = dictionary2["image"].ToString();
+					productDonateCatalog.image = data["image"].ToString();
 				}
 
-				if (dictionary2.ContainsKey("isActive"))
+				if (data.ContainsKey("isActive"))
 				{
-					productDonateCatalog.isActive = (bool)dictionary2["isActive"];
+					productDonateCatalog.isActive = (bool)data["isActive"];
 				}
 
-				if (dictionary2.ContainsKey("vipSeconds"))
+				if (data.ContainsKey("vipSeconds"))
 				{
-					productDonateCatalog.vipSeconds = int.Parse(dictionary2["vipSeconds"].ToString());
+					productDonateCatalog.vipSeconds = int.Parse(data["vipSeconds"].ToString());
 				}
 
-				if (dictionary2.ContainsKey("price"))
+				if (data.ContainsKey("price"))
 				{
-					Dictionary<string, object> dictionary3 = dictionary2["price"] as Dictionary<string, object>;
-					if (dictionary3.ContainsKey("currency") && dictionary3.ContainsKey("value"))
+					Dictionary<string, object> price = data["price"] as Dictionary<string, object>;
+					if (price.ContainsKey("currency") && price.ContainsKey("value"))
 					{
 						CurrencyType type = CurrencyType.Silver;
-						if (dictionary3["currency"] as string == "gold")
+						if (price["currency"] as string == "gold")
 						{
 							type = CurrencyType.Gold;
 						}
 
-						if (dictionary3["currency"] as string == "silver")
+						if (price["currency"] as string == "silver")
 						{
 							type = CurrencyType.Silver;
 						}
 
-						float amount = float.Parse(dictionary3["value"].ToString());
-						productDonateCatalog.price = new CurrencyValue(type, (double)amount);
+						float amount = float.Parse(price["value"].ToString());
+						productDonateCatalog.price = new CurrencyValue(type, amount);
 					}
 				}
 
-				if (dictionary2.ContainsKey("showBonusPrice"))
+				if (data.ContainsKey("showBonusPrice"))
 				{
-					productDonateCatalog.showBonusPrice = (bool)dictionary2["showBonusPrice"];
-					if (productDonateCatalog.showBonusPrice && dictionary2.ContainsKey("bonusPrice"))
+					productDonateCatalog.showBonusPrice = (bool)data["showBonusPrice"];
+					if (productDonateCatalog.showBonusPrice && data.ContainsKey("bonusPrice"))
 					{
-						Dictionary<string, object> dictionary3 = dictionary2["bonusPrice"] as Dictionary<string, object>;
-						if (dictionary3.ContainsKey("currency") && dictionary3.ContainsKey("value"))
+						Dictionary<string, object> bonusPrice = data["bonusPrice"] as Dictionary<string, object>;
+						if (bonusPrice.ContainsKey("currency") && bonusPrice.ContainsKey("value"))
 						{
-							CurrencyType type2 = CurrencyType.Silver;
-							if (dictionary3["currency"] as string == "gold")
+							CurrencyType type = CurrencyType.Silver;
+							if (bonusPrice["currency"] as string == "gold")
 							{
-								type2 = CurrencyType.Gold;
+								type = CurrencyType.Gold;
 							}
-							else if (dictionary3["currency"] as string == "silver")
+							else if (bonusPrice["currency"] as string == "silver")
 							{
-								type2 = CurrencyType.Silver;
+								type = CurrencyType.Silver;
 							}
 
-							float amount2 = float.Parse(dictionary3["value"].ToString());
-							productDonateCatalog.bonusPrice = new CurrencyValue(type2, (double)amount2);
+							float amount = float.Parse(bonusPrice["value"].ToString());
+							productDonateCatalog.bonusPrice = new CurrencyValue(type, amount);
 						}
 					}
 				}
 
-				if (dictionary2.ContainsKey("stock"))
+				if (data.ContainsKey("stock"))
 				{
-					productDonateCatalog.stock = (bool)dictionary2["stock"];
+					productDonateCatalog.stock = (bool)data["stock"];
 				}
 
-				if (dictionary2.ContainsKey("costForPlayer"))
+				if (data.ContainsKey("costForPlayer"))
 				{
-					productDonateCatalog.costForPlayer = dictionary2.ExtractOrDefault<float>("costForPlayer", 0f);
+					productDonateCatalog.costForPlayer = data.ExtractOrDefault<float>("costForPlayer", 0f);
 				}
 
-				if (dictionary2.ContainsKey("currency"))
+				if (data.ContainsKey("currency"))
 				{
-					productDonateCatalog.currency = dictionary2.ExtractOrDefault<string>("currency", null);
+					productDonateCatalog.currency = data.ExtractOrDefault<string>("currency", null);
 				}
 
 				// The catalog currency falls back to USD when the server sends none or an empty
@@ -433,30 +433,30 @@ namespace RENRELOR
 
 			for (int i = 0; i < tankOffersList.Count; i++)
 			{
-				Dictionary<string, object> dictionary2 = tankOffersList[i] as Dictionary<string, object>;
+				Dictionary<string, object> data = tankOffersList[i] as Dictionary<string, object>;
 				// Tank offers without an id are skipped. The key is the numeric ID rendered back
 				// to a string.
-				if (dictionary2.ContainsKey("id"))
+				if (data.ContainsKey("id"))
 				{
 					TankOffer tankOffer = new TankOffer();
-					if (dictionary2.ContainsKey("id"))
+					if (data.ContainsKey("id"))
 					{
-						tankOffer.ID = int.Parse(dictionary2["id"].ToString());
+						tankOffer.ID = int.Parse(data["id"].ToString());
 					}
 
-					if (dictionary2.ContainsKey("discount"))
+					if (data.ContainsKey("discount"))
 					{
-						tankOffer.Discount = int.Parse(dictionary2["discount"].ToString());
+						tankOffer.Discount = int.Parse(data["discount"].ToString());
 					}
 
-					if (dictionary2.ContainsKey("endTime"))
+					if (data.ContainsKey("endTime"))
 					{
-						tankOffer.endTime = int.Parse(dictionary2["endTime"].ToString());
+						tankOffer.endTime = int.Parse(data["endTime"].ToString());
 					}
 
-					if (dictionary2.ContainsKey("fullScreen"))
+					if (data.ContainsKey("fullScreen"))
 					{
-						tankOffer.fullScreen = (bool)dictionary2["fullScreen"];
+						tankOffer.fullScreen = (bool)data["fullScreen"];
 						if (tankOffer.fullScreen)
 						{
 							this.uiFullScreenSaleBankOffers.Add(tankOffer);
@@ -500,33 +500,33 @@ namespace RENRELOR
 			foreach (KeyValuePair<string, ProductDonateCatalog> keyValuePair in bankProduct)
 			{
 				PurchasableItem purchasableItem = new PurchasableItem();
-				ProductDonateCatalog value = keyValuePair.Value;
-				purchasableItem.SetStringID(value.stringID);
-				purchasableItem.vipSeconds = value.vipSeconds;
-				purchasableItem.SetName(value.stringID);
-				purchasableItem.SetSpriteName(value.image);
-				purchasableItem.ForCash = value.forCash;
-				purchasableItem.IsActive = value.isActive;
-				purchasableItem.SetType(value.donationType);
+				ProductDonateCatalog product = keyValuePair.Value;
+				purchasableItem.SetStringID(product.stringID);
+				purchasableItem.vipSeconds = product.vipSeconds;
+				purchasableItem.SetName(product.stringID);
+				purchasableItem.SetSpriteName(product.image);
+				purchasableItem.ForCash = product.forCash;
+				purchasableItem.IsActive = product.isActive;
+				purchasableItem.SetType(product.donationType);
 				// In-game-currency items get their price here. Cash items get a placeholder price
 				// from the catalog, and OnInitialized overwrites it with the store's localized
 				// price.
-				if (!value.forCash)
+				if (!product.forCash)
 				{
-					purchasableItem.SetPriceValue(value.price.Type, value.price.Amount);
+					purchasableItem.SetPriceValue(product.price.Type, product.price.Amount);
 					this.UpdateDataUiFullScreenSaleBankOffers(purchasableItem);
 				}
 				else
 				{
-					purchasableItem.SetCurrencyContent(value.price.Type, value.price.Amount);
-					Debug.LogErrorFormat("{2} => Set price: {0}:{1}", value.currency, value.costForPlayer, purchasableItem.Name);
-					purchasableItem.SetPriceValueString(value.currency, value.costForPlayer);
+					purchasableItem.SetCurrencyContent(product.price.Type, product.price.Amount);
+					Debug.LogErrorFormat("{2} => Set price: {0}:{1}", product.currency, product.costForPlayer, purchasableItem.Name);
+					purchasableItem.SetPriceValueString(product.currency, product.costForPlayer);
 				}
 
-				purchasableItem.ForCash = value.forCash;
-				purchasableItem.IsActive = value.isActive;
-				purchasableItem.SetSale(value.showBonusPrice);
-				purchasableItem.SetCurrencyBonusContent(value.bonusPrice.Type, value.bonusPrice.Amount);
+				purchasableItem.ForCash = product.forCash;
+				purchasableItem.IsActive = product.isActive;
+				purchasableItem.SetSale(product.showBonusPrice);
+				purchasableItem.SetCurrencyBonusContent(product.bonusPrice.Type, product.bonusPrice.Amount);
 				// A bank offer turns a bonus-price sale into a stock item, and the stock flag
 				// decides membership in SaleItems.
 				if (bankOffersDict.ContainsKey(purchasableItem.StringID))
@@ -537,8 +537,8 @@ namespace RENRELOR
 					// The bonus is the fraction by which the offer amount exceeds the normal
 					// content. For example, an offer of 1200 against content of 1000 gives (1200 -
 					// 1000) / 1000 = 0.2.
-					float num = (bankOffersDict[purchasableItem.StringID].price.Amount - purchasableItem.CurrencyContent.Amount) / purchasableItem.CurrencyContent.Amount;
-					purchasableItem.SetCurrencyBonusContent(bankOffersDict[purchasableItem.StringID].price.Type, num);
+					float bonus = (bankOffersDict[purchasableItem.StringID].price.Amount - purchasableItem.CurrencyContent.Amount) / purchasableItem.CurrencyContent.Amount;
+					purchasableItem.SetCurrencyBonusContent(bankOffersDict[purchasableItem.StringID].price.Type, bonus);
 					purchasableItem.SetStockEndTime(bankOffersDict[purchasableItem.StringID].endTime);
 				}
 
@@ -552,8 +552,8 @@ namespace RENRELOR
 					purchasableItem.SetCurrencyStockPrice(CurrencyType.Exp, bankVipsOffersDict[purchasableItem.StringID].Duration + purchasableItem.VipSeconds / 86400);
 					// This is a ratio of the offer duration to the base VIP days, computed with
 					// whole-day values.
-					float num2 = bankVipsOffersDict[purchasableItem.StringID].Duration / (purchasableItem.vipSeconds / 86400);
-					purchasableItem.SetCurrencyBonusContent(CurrencyType.Exp, num2);
+					float bonus = bankVipsOffersDict[purchasableItem.StringID].Duration / (purchasableItem.vipSeconds / 86400);
+					purchasableItem.SetCurrencyBonusContent(CurrencyType.Exp, bonus);
 					purchasableItem.SetStockEndTime(bankVipsOffersDict[purchasableItem.StringID].endTime);
 				}
 
@@ -666,7 +666,7 @@ namespace RENRELOR
 
 		public void Reaction(Message message, params object[] parameters)
 		{
-			IProfile x = null;
+			IProfile playerProfile = null;
 			switch (message)
 			{
 				case Message.LoadMapComplete:
@@ -675,10 +675,7 @@ namespace RENRELOR
 						return;
 					}
 
-					this.Event(Message.LayoutRequest, new object[]
-					{
-						ARPage.Hangar
-					});
+					this.Event(Message.LayoutRequest, ARPage.Hangar);
 					this.vipBought = false;
 					break;
 				case Message.BankBuyProductId:
@@ -701,25 +698,22 @@ namespace RENRELOR
 							Debug.LogError("TF: Buy, sale: " + purchasableItemByStringID.Sale + ", forCash: " + purchasableItemByStringID.ForCash);
 						}
 
-						x = StaticContainer.Get<IProfile>(StaticType.Profile);
+						playerProfile = StaticContainer.Get<IProfile>(StaticType.Profile);
 						CurrencyValue currencyValue = purchasableItemByStringID.Price.Clone();
 						if (!purchasableItemByStringID.ForCash)
 						{
 							// If the balance is short, the amount passed on is only the missing
 							// part. For example, a price of 500 with 320 on hand passes 180.
-							if (!x.Balance.Enough(currencyValue))
+							if (!playerProfile.Balance.Enough(currencyValue))
 							{
-								currencyValue.SetAmount(currencyValue.Amount - x.Balance[currencyValue.Type].Amount);
+								currencyValue.SetAmount(currencyValue.Amount - playerProfile.Balance[currencyValue.Type].Amount);
 								StaticType.Store.Instance<IStore>().NotEnoughMoney(currencyValue);
 								return;
 							}
 
 							// The UI stays locked until a DataResponse or a purchase callback
 							// unlocks it.
-							this.Event(Message.LockUI, new object[]
-							{
-								true
-							});
+							this.Event(Message.LockUI, true);
 							if (purchasableItemByStringID.Type == DonationType.Units)
 							{
 								PSYGUI.Event(PSYEvent.BuyUnit, PSYTools.ToParam(purchasableItemByStringID.UnitID));
@@ -730,10 +724,7 @@ namespace RENRELOR
 							return;
 						}
 
-						this.Event(Message.LockUI, new object[]
-						{
-							true
-						});
+						this.Event(Message.LockUI, true);
 						this.BuyProductId(purchasableItemByStringID.StringID);
 						break;
 					}
@@ -765,10 +756,7 @@ namespace RENRELOR
 								break;
 							case DataKey.BuyVip:
 								{
-									this.Event(Message.LockUI, new object[]
-									{
-										false
-									});
+									this.Event(Message.LockUI, false);
 									// A false first bool means the server refused the VIP
 									// purchase. The UI is already unlocked, and nothing else
 									// happens.
@@ -810,23 +798,14 @@ namespace RENRELOR
 								}
 
 							case DataKey.BuyProductForCashSteam:
-								this.Event(Message.LockUI, new object[]
-								{
-									false
-								});
+								this.Event(Message.LockUI, false);
 								return;
 							case DataKey.BuyProductForCashSteamFinalize:
 								ProfileInfo.SaveToServer(null);
-								this.Event(Message.LockUI, new object[]
-								{
-									false
-								});
+								this.Event(Message.LockUI, false);
 								return;
 							case DataKey.BuyProductForCashSteamCancel:
-								this.Event(Message.LockUI, new object[]
-								{
-									false
-								});
+								this.Event(Message.LockUI, false);
 								return;
 							default:
 								return;
@@ -834,27 +813,27 @@ namespace RENRELOR
 
 						// Only BuyUnit and SellUnit fall through the inner switch to this point.
 						// Every other key returns or breaks earlier.
-						int num = -1;
+						int unitId = -1;
 						Dictionary<string, int> dictionary = parameters.Get<Dictionary<string, int>>(0);
 						if (dictionary == null || !dictionary.ContainsKey("unitId"))
 						{
 							return;
 						}
 
-						dictionary.TryGetValue("unitId", out num);
-						if (StaticContainer.MainData.GetUnitHangar(num) == null)
+						dictionary.TryGetValue("unitId", out unitId);
+						if (StaticContainer.MainData.GetUnitHangar(unitId) == null)
 						{
 							return;
 						}
 
-						IUnitHangar unitHangar = StaticContainer.MainData.GetUnitHangar(num);
+						IUnitHangar unitHangar = StaticContainer.MainData.GetUnitHangar(unitId);
 						// Only discounted units have shop items, so there is nothing to toggle for
 						// the others.
 						if (unitHangar.SalePercent > 0f)
 						{
 							foreach (KeyValuePair<int, PurchasableItem> keyValuePair in this.UnitItems)
 							{
-								if (keyValuePair.Value.unitID == num)
+								if (keyValuePair.Value.unitID == unitId)
 								{
 									switch (dataKey)
 									{
@@ -900,10 +879,7 @@ namespace RENRELOR
 						DonationType donationType = parameters.Get<DonationType>(0);
 						if (parameters.Get<bool>(0))
 						{
-							ARGUEManager.Layout(ARPage.Donation, PSYParams.New(new object[]
-							{
-								donationType
-							}));
+							ARGUEManager.Layout(ARPage.Donation, PSYParams.New(donationType));
 						}
 						else
 						{
@@ -922,13 +898,7 @@ namespace RENRELOR
 				Debug.Log("TF: Buy Vip: " + productID);
 			}
 
-			this.Event(Message.DataRequest, new object[]
-			{
-				DataType.Server,
-				DataKey.BuyVip,
-				"productCode",
-				productID
-			});
+			this.Event(Message.DataRequest, DataType.Server, DataKey.BuyVip, "productCode", productID);
 		}
 
 		public void BuyProductId(string productId)
@@ -979,22 +949,19 @@ namespace RENRELOR
 			this.iapValidator = base.gameObject.GetComponent<IapBillValidator>();
 			this.iapValidator.onPurchaseValidatedEvent += this.OnPurchased;
 			this.iapValidator.onPurchaseDeclinedEvent += this.OnDeclined;
-			ConfigurationBuilder configurationBuilder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance(), new IPurchasingModule[0]);
+			ConfigurationBuilder configurationBuilder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
 			List<TelronoProduct> products = ProductDatabase.GetProducts(false);
 			foreach (TelronoProduct product in products)
 			{
-				IDs iDs = new IDs();
+				IDs ids = new IDs();
 				// Each product's store-specific IDs are registered under their store names so one
 				// catalog ID resolves on every platform.
 				foreach (StoreSpecificId storeSpecificId in product.IdOverrides)
 				{
-					iDs.Add(storeSpecificId.Id, new string[]
-					{
-						storeSpecificId.Store.ToString()
-					});
+					ids.Add(storeSpecificId.Id, storeSpecificId.Store.ToString());
 				}
 
-				configurationBuilder.AddProduct(product.Id, product.Type, iDs);
+				configurationBuilder.AddProduct(product.Id, product.Type, ids);
 			}
 
 			UnityPurchasing.Initialize(this, configurationBuilder);
@@ -1058,7 +1025,7 @@ namespace RENRELOR
 			}
 
 			this.ActualizeUiFullScreenSaleBankOffers();
-			this.Event(Message.OnBankIAPInitialized, new object[0]);
+			this.Event(Message.OnBankIAPInitialized);
 			this.SendEventuiFullScreenSaleBankOffers(false);
 		}
 
@@ -1119,7 +1086,7 @@ namespace RENRELOR
 			return false;
 		}
 
-		private DonationType ParsDonationType(string fromServer)
+		private DonationType ParseDonationType(string fromServer)
 		{
 			if (fromServer != null)
 			{
@@ -1191,10 +1158,7 @@ namespace RENRELOR
 
 		public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason)
 		{
-			this.Event(Message.LockUI, new object[]
-			{
-				false
-			});
+			this.Event(Message.LockUI, false);
 			Debug.Log(string.Format("TF: OnPurchaseFailed: FAIL. Product: '{0}', PurchaseFailureReason: {1}", product.definition.storeSpecificId, failureReason));
 			StaticType.AppsFlyerImpl.Instance<IAppsFlyerImpl>().TrackRichEvent("purchase_failed", new Dictionary<string, string>
 			{
@@ -1219,10 +1183,7 @@ namespace RENRELOR
 
 		private void OnPurchased(IapPayment iapPayment)
 		{
-			this.Event(Message.LockUI, new object[]
-			{
-				false
-			});
+			this.Event(Message.LockUI, false);
 			// The purchase is confirmed whether validation passes or fails, so the store stops
 			// redelivering it. Granting the purchase is tied to the server save below.
 			this.storeController.ConfirmPendingPurchase(iapPayment.product);
@@ -1254,10 +1215,7 @@ namespace RENRELOR
 
 		private void OnDeclined(IapPayment iapPayment)
 		{
-			this.Event(Message.LockUI, new object[]
-			{
-				false
-			});
+			this.Event(Message.LockUI, false);
 			// A declined purchase is still confirmed, which closes the transaction in the store.
 			this.storeController.ConfirmPendingPurchase(iapPayment.product);
 			Debug.Log("TF: Purchase failed: " + iapPayment.product.definition.id);
@@ -1334,10 +1292,7 @@ namespace RENRELOR
 			// localized prices and inactive ones have been removed.
 			if (this.isNeedSendMessageUiFullScreenSaleBankOffers && this.IsInitialized && this.uiFullScreenSaleBankOffers.Count > 0)
 			{
-				this.Event(Message.FullScreenSale, new object[]
-				{
-					PSYTools.ToParam(this.uiFullScreenSaleBankOffers)
-				});
+				this.Event(Message.FullScreenSale, PSYTools.ToParam(this.uiFullScreenSaleBankOffers));
 			}
 		}
 
