@@ -6,8 +6,6 @@ using System;
 using System.Collections;
 using CodeStage.AntiCheat.ObscuredTypes;
 
-using Random = UnityEngine.Random;
-
 namespace RENRELOR
 {
 	/// <summary>
@@ -407,10 +405,10 @@ namespace RENRELOR
 				
 				for (int i = 0; i < ranks.Length; ++i)
 				{
-					CurrencyValue r1 = new CurrencyValue(CurrencyType.Silver, (float) i * GameData.levelUpAwardCoefficientSilver);
-					CurrencyValue r2 = new CurrencyValue(CurrencyType.Gold, (float) i * GameData.levelUpAwardCoefficientGold);
-					CurrencyValue r3 = new CurrencyValue(CurrencyType.Silver, (float) i * GameData.levelUpAwardCoefficientSilver * 0.12f);
-					CurrencyValue r4 = new CurrencyValue(CurrencyType.Gold, (float) i * GameData.levelUpAwardCoefficientGold * 0.18f);
+					CurrencyValue r1 = new CurrencyValue(CurrencyType.Silver, i * GameData.levelUpAwardCoefficientSilver);
+					CurrencyValue r2 = new CurrencyValue(CurrencyType.Gold, i * GameData.levelUpAwardCoefficientGold);
+					CurrencyValue r3 = new CurrencyValue(CurrencyType.Silver, i * GameData.levelUpAwardCoefficientSilver * 0.12f);
+					CurrencyValue r4 = new CurrencyValue(CurrencyType.Gold, i * GameData.levelUpAwardCoefficientGold * 0.18f);
 					ranks[i] = new RankInfo(i, "UI_NameRank_" + i, ARGUETools.LoadSprite("Chevron_" + (i+1)), new CurrencyValue[] {r1, r2}, new CurrencyValue[] {r3, r4});
 				}
 				
@@ -529,7 +527,7 @@ namespace RENRELOR
 		{
 			get
 			{
-				List<IUIConsumable> consumablelItems = new List<IUIConsumable>();
+				List<IUIConsumable> consumableItems = new List<IUIConsumable>();
 
 				IConsumableEntity ce = null;
 				
@@ -543,10 +541,10 @@ namespace RENRELOR
 						continue;
 					}
 					
-					consumablelItems.Add((IUIConsumable)ce);
+					consumableItems.Add((IUIConsumable)ce);
 				}
 
-				return consumablelItems;
+				return consumableItems;
 			}
 		}
 
@@ -633,7 +631,7 @@ namespace RENRELOR
 				if (consumableIDsBySlotTypes[i].type == type)
 				{
 					// ndx is not range checked, so it must be below that type's ID count.
-					return (int)consumableIDsBySlotTypes[i].IDs[ndx];
+					return consumableIDsBySlotTypes[i].IDs[ndx];
 				}
 			}
 			
@@ -722,13 +720,13 @@ namespace RENRELOR
 		
 		public ConsumableSlotType GetSlotTypeById(int id)
 		{
-			foreach (var key in consumableSlotsByID)
+			foreach (var slots in consumableSlotsByID)
 			{
-				foreach (var key2 in key.Value)
+				foreach (var slot in slots.Value)
 				{
-					if (key2.Value == id)
+					if (slot.Value == id)
 					{
-						return key.Key;
+						return slots.Key;
 					}
 				}
 			}
@@ -738,11 +736,11 @@ namespace RENRELOR
 		
 		public int GetSlotsCount(ConsumableSlotType type)
 		{
-			foreach (var key in consumableSlotsByID)
+			foreach (var slots in consumableSlotsByID)
 			{
-				if (key.Key == type)
+				if (slots.Key == type)
 				{
-					return key.Value.Count;
+					return slots.Value.Count;
 				}
 			}
 			
@@ -753,16 +751,16 @@ namespace RENRELOR
 		{
 			Dictionary<int, int> tempSlots = new Dictionary<int, int>();
 
-			foreach (var ID in dic)
+			foreach (var slot in dic)
 			{
-				tempSlots.Add(ID.Key, ID.Value);
+				tempSlots.Add(slot.Key, slot.Value);
 			}
 			
 			consumableSlotsByID.Add(typeSlot, tempSlots);
 
-			foreach (var ID in tempSlots)
+			foreach (var slot in tempSlots)
 			{
-				consumableSlotIDNumber.Add(ID.Value, ID.Key);
+				consumableSlotIDNumber.Add(slot.Value, slot.Key);
 			}
 		}
 

@@ -154,7 +154,7 @@ namespace UnityEngine
 
 	#endregion
 
-	#region Mathf, Color, Bounds, LayerMask, Random
+	#region Mathf, Color, Bounds, LayerMask
 
 	public static class Mathf
 	{
@@ -199,10 +199,6 @@ namespace UnityEngine
 	public struct LayerMask
 	{
 		public int value;
-	}
-
-	public static class Random
-	{
 	}
 
 	#endregion
