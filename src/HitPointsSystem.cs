@@ -55,7 +55,7 @@ namespace RENRELOR
 
 		#endregion
 
-		#region Methodss
+		#region Methods
 
 		/// <summary>
 		/// Only a drop in hit points raises HPChanged, with the loss as a positive number; healing
@@ -63,13 +63,13 @@ namespace RENRELOR
 		/// </summary>
 		public virtual void SetArmor(int armor, int attacker = -1, bool crit = false)
 		{
-			float oldArmor = Armor;
+			int oldArmor = Armor;
 
 			// The setter clamps to 0..Max, so the delta is the real loss. A hit of 50 on 20 HP
 			// reports 20, not 50.
 			Armor = armor;
 
-			int delta = (int)oldArmor - Armor;
+			int delta = oldArmor - Armor;
 
 			if (delta > 0)
 			{

@@ -36,7 +36,7 @@ namespace RENRELOR
         private bool settingSpawnPosition = true;
 
         private HistoryItem currentHistoryItem;
-        private List<HistoryItem> positionStack;
+        private List<HistoryItem> history;
 
         #endregion Fields
 
@@ -46,11 +46,11 @@ namespace RENRELOR
         {
             get
             {
-                if (positionStack == null)
+                if (history == null)
                 {
-                    positionStack = new List<HistoryItem>();
+                    history = new List<HistoryItem>();
                 }
-                return positionStack;
+                return history;
             }
         }
 

@@ -112,7 +112,7 @@ namespace RENRELOR
 			
 			for (int i = 0; i < module.LevelsAmount; i++)
 			{
-				go = (GameObject)Instantiate (barPrefab);
+				go = Instantiate (barPrefab);
 				go.name = "Bar_" + i;
 				go.GetComponent<RectTransform> ().sizeDelta = new Vector2(barWidth, 20.0f);
 				go.transform.SetParent (level.transform);

@@ -30,8 +30,6 @@ namespace RENRELOR
 		protected override void Init ()
 		{
 			ARController daily = null;
-			// This random value is never read.
-			int r = PSYTools.GetRandom(5) + 2;
 			for (int i = 0; i < days.Count; i++)
 			{
 				daily = (ARController) itemsParent.AddChild(PSYItem.MonthBonus, grid);
@@ -88,16 +86,16 @@ namespace RENRELOR
 	/// <summary>
 	/// Builds 30 days: the first six completed, day 7 current, the rest unlocked.
 	/// </summary>
-	class MA : IUIMonthAwards 
+	class UIMonthAwards : IUIMonthAwards 
 	{
 		private List<IUIDailyBonus> list = new List<IUIDailyBonus>();
 
-		public MA ()
+		public UIMonthAwards ()
 		{
 			list = new List<IUIDailyBonus>();
 			for (int i = 0; i < 30; i++)
 			{
-				list.Add (new DA(i + 1, i < 6 ? Status.Completed : i == 6 ? Status.Examined : Status.Unlocked));
+				list.Add (new UIDailyBonus(i + 1, i < 6 ? Status.Completed : i == 6 ? Status.Examined : Status.Unlocked));
 			}
 		}
 		
@@ -110,13 +108,13 @@ namespace RENRELOR
 	
 	
 	
-	class DA : IUIDailyBonus
+	class UIDailyBonus : IUIDailyBonus
 	{
 		private int id;
 		private List<IUIParameter> param = new List<IUIParameter>();
 		private Status status = Status.Unlocked;
 		
-		public DA (int ID, Status status)
+		public UIDailyBonus (int ID, Status status)
 		{
 			id = ID;
 			this.status = status;

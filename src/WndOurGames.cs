@@ -12,17 +12,17 @@ namespace RENRELOR
 		public ScrollRect scrollRect;
 		public ARController scrollBar;
 		
-		IUIOurGame[] ar;
+		IUIOurGame[] games;
 		List<ARController> items = new List<ARController>();
 		
 		protected override void Init ()
 		{
 			// Reads the games list from the static container, so any array given to OnSetup is
 			// replaced here.
-			ar = ExtensionMethods.Instance<IGamesContainer>(StaticType.GamesContainer).Games;
+			games = ExtensionMethods.Instance<IGamesContainer>(StaticType.GamesContainer).Games;
 			
-			for (int i = 0; i < ar.Length; i++)
-				AddItem(ar[i]);
+			for (int i = 0; i < games.Length; i++)
+				AddItem(games[i]);
 			
 			
 			if (!ARGUEManager.IsGamepad)
@@ -33,7 +33,7 @@ namespace RENRELOR
 		
 		protected override void OnSetup (PSYParams param)
 		{
-			ar = param.Get<IUIOurGame[]>();
+			games = param.Get<IUIOurGame[]>();
 		}
 		
 		void AddItem (IUIOurGame content)

@@ -169,7 +169,7 @@ public class UITests
 	public void MonthBonus_DaysToTheLastRow_Locks_CurrentThenSelectedDay()
 	{
 		Start();
-		WndMonthBonus wnd = Open<WndMonthBonus>(PSYWindow.MonthBonus, new MA());
+		WndMonthBonus wnd = Open<WndMonthBonus>(PSYWindow.MonthBonus, new UIMonthAwards());
 		PSYView[] days = wnd.grid.GetComponentsInChildren<PSYView>();
 
 		Assert.Equal(30, days.Length);

@@ -5,7 +5,7 @@ using System.Text;
 using System.Text.Json;
 using UnityEngine;
 
-// The tests open the month bonus with the sample month (MA), which is internal.
+// The tests open the month bonus with the sample month (UIMonthAwards), which is internal.
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Game.Tests")]
 
 namespace RENRELOR
